@@ -1,0 +1,26 @@
+namespace halma {
+	public class AppLogic: albhed.AppLogic {
+		GamePanel gp;
+		Game game;
+		Options options;
+
+		/// <summary>
+		/// Game, options and panel are each made on first use and then reused.
+		/// </summary>
+		public override alphabeta.ABGame Game {
+			get {
+				if (game==null) game=new Game();
+				return game; } }
+
+		public override albhed.ABOptions Options {
+			get {
+				if (options==null) options=new Options();
+				return options; } }
+
+		public override albhed.GamePanel GamePanel {
+			get {
+				if (gp==null) gp=new GamePanel();
+				return gp; } }
+
+	}
+}
