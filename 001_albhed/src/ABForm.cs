@@ -9,7 +9,6 @@ using System.Globalization;
 using melsatix.ui;
 using melsatix.ui.controls;
 using alphabeta;
-using zeh;
 
 namespace albhed
 {
@@ -210,7 +209,7 @@ namespace albhed
                                 sw.Close();
                         }
                 }
-                public bool    HasChanged     { get {return hasChanged;} }
+                public bool    HasChanged     { get {return hasChanged;} set {hasChanged = value;} }
                 public void handleNew() 
                 {
                         App.newGameClick(null, null);
@@ -231,6 +230,8 @@ namespace albhed
                 }
 
                 private void ABForm_Load(object sender, EventArgs e) {
+                        // No Resize comes at start on every platform, so the first layout is done here.
+                        ABForm_Resize(sender, e);
                 }
 
         }

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using alphabeta;
-using zeh;
 
 namespace albhed {
         /// <summary>
@@ -21,15 +20,15 @@ namespace albhed {
                 }
 
                 /// <summary>
-                /// Does nothing while the result is None. Otherwise it shows the result in the
+                /// Does nothing while the result is StillInProgress. Otherwise it shows the result in the
                 /// status line and also in a modal message box.
                 /// </summary>
                 public void showResult() {
                         GameResult res = App.Game.Result;
-                        if(res == GameResult.None) return;
+                        if(res == GameResult.StillInProgress) return;
                         string s = loc.L.format("Draw§de:Unentschieden");
                         if(res != GameResult.Draw)  {
-                                s = res == GameResult.IWon
+                                s = res == GameResult.WinComputer
                                         ? loc.L.format("I won§de:Ich habe gewonnen")
                                         : loc.L.format("You won§de:Sie haben gewonnen");
                         }
@@ -52,6 +51,7 @@ namespace albhed {
                 /// </summary>
                 public void moveLoop() 
                 {
+                        App.Form.HasChanged = true;
                         App.Form.Info = loc.L.format("Thinking...§de:Denke nach..."); 
                         Invalidate();
                         Update();

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using melsatix.ui;
 using melsatix.ui.controls;
-using zeh;
 using alphabeta;
 
 namespace albhed {

@@ -107,6 +107,7 @@ namespace c4 {
 			cursorCol = x;
 			m.y = (short)y;
 			if (!albhed.App.Game.checkAndMakeMove(m)) return;
+			albhed.App.Form.HasChanged = true;
 
 			albhed.App.Form.Info = loc.L.format("Thinking...§de:Denke nach...");
 

@@ -1,4 +1,3 @@
-using zeh.geom;
 
 namespace euklid
 {

@@ -13,17 +13,3 @@ namespace Microsoft.Win32 {
 	}
 
 } // Microsoft.Win32
-
-namespace melsatix.ui {
-
-	/// <summary>
-	/// Receives new, open and save actions; HasChanged reports unsaved edits.
-	/// </summary>
-	public interface IOpenSaveCallback {
-		void handleNew();
-		void handleOpen(string fileName);
-		void handleSave(string fileName);
-		bool HasChanged { get; }
-	}
-
-} // melsatix.ui

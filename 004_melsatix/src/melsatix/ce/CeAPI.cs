@@ -82,6 +82,18 @@ namespace melsatix.ce
 		/// </summary>
 		[DllImport("Coredll")] internal static extern int  RegQueryValueEx(uint hKey, string lpValueName, int lpReserved,ref uint lpType, char[] lpData, ref uint lpcbData);
 		/// <summary>
+		/// Draws the focus rectangle r, given as left, top, right, bottom in a CeRect.
+		/// </summary>
+		internal static unsafe bool DrawFocusRect(IntPtr hDC, System.Drawing.Rectangle r)
+		{
+			CeRect rc;
+			rc.left=r.Left;
+			rc.top=r.Top;
+			rc.right=r.Right;
+			rc.bottom=r.Bottom;
+			return DrawFocusRectCE(hDC, new IntPtr(&rc));
+		}
+		/// <summary>
 		/// Gets the error code for the last P/Invoke call made in the current 
 		/// thread.
 		/// </summary>

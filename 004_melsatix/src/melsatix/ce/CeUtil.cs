@@ -282,6 +282,36 @@ namespace melsatix.ce
 		}
 
 		/// <summary>
+		/// Farbauswahl; the custom colours are kept for the next call. Cancel gives col back.
+		/// </summary>
+		public static Color chooseColorDialog(Color col)
+		{
+			if (customColors==null)
+			{
+				customColors=new int[16];
+			}
+			CHOOSECOLOR cc=new CHOOSECOLOR();
+			cc.lStructSize=(uint)Marshal.SizeOf(typeof(CHOOSECOLOR));
+			cc.rgbResult=ColorTranslator.ToWin32(col);
+			cc.Flags=CHOOSECOLOR.CC_RGBINIT|CHOOSECOLOR.CC_ANYCOLOR;
+			GCHandle h=GCHandle.Alloc(customColors,GCHandleType.Pinned);
+			try
+			{
+				// The field is 32 bits wide, as on the device.
+				cc.lpCustColors=(int)h.AddrOfPinnedObject().ToInt64();
+				if (!CeAPI.ChooseColor(ref cc))
+				{
+					return col;
+				}
+			}
+			finally
+			{
+				h.Free();
+			}
+			return ColorTranslator.FromWin32(cc.rgbResult);
+		}
+
+		/// <summary>
 		/// starte irgendein ex
 		/// </summary>
 		/// <param name="exe"></param>

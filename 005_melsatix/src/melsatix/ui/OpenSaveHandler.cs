@@ -7,12 +7,6 @@ using loc;
 
 namespace melsatix.ui {
 
-	public interface IOpenSaveCallback {
-		bool HasChanged { get; }
-		void handleNew();
-		void handleOpen(string fileName);
-		void handleSave(string fileName);
-	}
 	/// <summary>
 	/// Set Filter, Parent, CallBack and optionally RecentList before calling init.
 	/// </summary>

@@ -314,11 +314,11 @@ namespace melsatix.ui
             OKCancel okc = new OKCancel();
             okc.init(form, ccd, null);
         }
-        public static void initForm(System.Windows.Forms.Form form, ref PersistentWindowState state)
+        public static void initForm(System.Windows.Forms.Form form, ref solritec.ui.PersistentWindowState state)
 				{
             initForm(form,ref state,null);
 				}
-        public static void initForm(System.Windows.Forms.Form form, ref PersistentWindowState state, System.Windows.Forms.ToolBar tbMain)
+        public static void initForm(System.Windows.Forms.Form form, ref solritec.ui.PersistentWindowState state, System.Windows.Forms.ToolBar tbMain)
         {
             form.Text = UIAppBase.Name;
             form.MinimizeBox=false;

@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+using albhed;
+
+namespace tests {
+	public class C4Tests {
+		static Type Game = typeof(c4.App);
+
+		static c4.Board board { get { return (c4.Board)App.Board; } }
+
+		/// <summary>The balls of a column from the bottom, 1 for the human and 0 for the computer.</summary>
+		static string column(int x) {
+			return board.StringValue.Split('/')[x];
+		}
+
+		static int balls() {
+			return board.StringValue.Replace("/", "").Length;
+		}
+
+		static void drop(int col) {
+			Control gp = App.AppLogic.GamePanel;
+			int fw = Math.Min(gp.ClientSize.Width / 7, gp.ClientSize.Height / 6);
+			Harness.Click(gp, col * fw + fw / 2, 3 * fw);
+		}
+
+		static string info(Form f) {
+			foreach (Control c in f.Controls) if (c is Label) return c.Text;
+			return null;
+		}
+
+		[Fact]
+		public void StartsWithBoardShownAndPlaysAgainstTheComputer() {
+			Harness.Run(Game, f => {
+				Assert.Equal(new[] { "Game", "Extra" }, new[] { f.Menu.MenuItems[0].Text, f.Menu.MenuItems[1].Text });
+				Control gp = App.AppLogic.GamePanel;
+				Assert.True(gp.Visible && gp.Width > 100 && gp.Bottom <= f.ClientSize.Height);
+				Assert.Equal(0, balls());
+				drop(3);
+				Assert.StartsWith("1", column(3));
+				Assert.Equal(2, balls());
+				Assert.Equal("Your move!", info(f));
+				// keys: Right moves the cursor to column 4, Enter drops there
+				Harness.Call(f, "OnKeyDown", new KeyEventArgs(Keys.Right));
+				Harness.Call(f, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+				Assert.Equal(4, balls());
+				Assert.Contains("1", column(4));
+			});
+		}
+
+		[Fact]
+		public void FullColumnIsIgnored() {
+			Harness.Run(Game, f => {
+				App.Game.init("101010");
+				drop(0);
+				Assert.Equal(6, balls());
+				Assert.Equal(1, App.Board.SideToMove);
+			});
+		}
+
+		[Fact]
+		public void FourInARowEndsTheGameWithTheResult() {
+			Harness.Run(Game, f => {
+				App.Game.init("111/000");
+				drop(0);
+				Assert.True(App.Game.HasEnded);
+				Assert.Equal(alphabeta.GameResult.WinHuman, App.Game.Result);
+				Assert.Equal("You won", info(f));
+				Assert.Contains("You won", Harness.Messages);
+				drop(1);
+				Assert.Equal(7, balls());
+			});
+		}
+
+		[Fact]
+		public void ComputerWinsWhenItCanConnectFour() {
+			Harness.Run(Game, f => {
+				// the computer (0) has three in column 1; the human plays elsewhere
+				App.Game.init("1/000/1//1");
+				drop(6);
+				Assert.Equal(alphabeta.GameResult.WinComputer, App.Game.Result);
+				Assert.Equal("I won", info(f));
+			});
+		}
+	}
+}

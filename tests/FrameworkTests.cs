@@ -1,0 +1,120 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+using albhed;
+
+namespace tests {
+	/// <summary>
+	/// The framework's commands, run in c4.
+	/// </summary>
+	public class FrameworkTests {
+		static Type Game = typeof(c4.App);
+
+		static void drop(int col) {
+			Control gp = App.AppLogic.GamePanel;
+			int fw = Math.Min(gp.ClientSize.Width / 7, gp.ClientSize.Height / 6);
+			Harness.Click(gp, col * fw + fw / 2, 3 * fw);
+		}
+
+		static string[] moves() {
+			return App.Game.GameMovesAsString.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+		}
+
+		static string[] lines(string file) {
+			return Array.FindAll(File.ReadAllLines(file), l => l.Length > 0);
+		}
+
+		static string tempFile(string content) {
+			string file = Path.Combine(Harness.Home, Guid.NewGuid().ToString("N") + ".s4");
+			Directory.CreateDirectory(Harness.Home);
+			if (content != null) File.WriteAllText(file, content);
+			return file;
+		}
+
+		[Fact]
+		public void NewOffersToSaveAChangedGameThenStartsOver() {
+			Harness.Run(Game, f => {
+				drop(3);
+				Assert.True(f.HasChanged);
+				Harness.Menu(f, "New");
+				Assert.Contains("Save As", Harness.Messages);
+				Assert.Empty(moves());
+				Assert.False(f.HasChanged);
+			});
+		}
+
+		[Fact]
+		public void SaveWritesTheMovesAndSaveReusesTheName() {
+			string file = tempFile(null);
+			Harness.Run(Game, f => {
+				drop(3);
+				Harness.Call(Harness.Field(f, "osh"), "save", file);
+				Assert.Equal(moves(), lines(file));
+				Assert.Equal("3,5", lines(file)[0]);
+				drop(2);
+				Harness.Menu(f, "Save");
+				Assert.Equal(4, lines(file).Length);
+				Assert.Equal(moves(), lines(file));
+			});
+		}
+
+		[Fact]
+		public void OpenReplaysAFileAndTheComputerReplies() {
+			string file = tempFile("3,5\n");
+			Harness.Run(Game, f => {
+				Harness.Call(Harness.Field(f, "osh"), "open", file);
+				Assert.Equal(2, moves().Length);
+				Assert.Equal("3,5", moves()[0]);
+				Assert.Equal(1, App.Board.SideToMove);
+				Assert.False(f.HasChanged);
+			});
+		}
+
+		[Fact]
+		public void OpenOfABadFileSaysSoAndStartsANewGame() {
+			string file = tempFile("3,5\n3,5\n");
+			Harness.Run(Game, f => {
+				drop(1);
+				f.HasChanged = false;
+				Harness.Call(Harness.Field(f, "osh"), "open", file);
+				Assert.StartsWith("Can't open <" + file + ">", Harness.Messages[0]);
+				Assert.Empty(moves());
+			});
+		}
+
+		[Fact]
+		public void UndoStepsBackBothMovesAndRedoReplaysThem() {
+			Harness.Run(Game, f => {
+				drop(3);
+				drop(3);
+				string[] all = moves();
+				Harness.Menu(f, "Undo");
+				Assert.Equal(2, moves().Length);
+				Assert.Equal(1, App.Board.SideToMove);
+				Harness.Menu(f, "Redo");
+				Assert.Equal(all, moves());
+			});
+		}
+
+		[Fact]
+		public void HowToPlayShowsTheGamesText() {
+			Harness.Run(Game, f => {
+				Harness.Menu(f, "How to play");
+				Assert.Equal(new[] { App.HowToString }, Harness.Messages.ToArray());
+			});
+		}
+
+		[Fact]
+		public void ExitAsksToSaveAChangedGameAndKeepsTheOptions() {
+			Harness.Run(Game, f => {
+				App.Options.Depth = 4;
+				drop(3);
+				Harness.Menu(f, "Exit");
+				Assert.False(f.Visible);
+				Assert.Equal("Do you want to save the game?", Harness.Messages[0]);
+			});
+			Harness.Run(Game, f => Assert.Equal(4, App.Options.Depth));
+		}
+	}
+}

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+using melsatix.ui;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace tests {
+	/// <summary>
+	/// Starts a game through its Main, as a user does, runs the steps from its message loop once
+	/// the first game has started, then closes the window. Modal dialogs that come up on the way
+	/// are answered by Answer; their texts, or titles, are kept in Messages.
+	/// </summary>
+	static class Harness {
+		public static List<string> Messages = new List<string>();
+		public static Func<Form, DialogResult> Answer;
+		/// <summary>
+		/// The options, the licence file and the registry of the test runs go to a folder of their
+		/// own, not to the user's.
+		/// </summary>
+		public static readonly string Home = Path.Combine(Path.GetTempPath(), "games-tests-" + Guid.NewGuid().ToString("N"));
+		static Harness() {
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Home, "config"));
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Home, "data"));
+		}
+		const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+		public static object Field(object o, string name) {
+			Type t = o as Type ?? o.GetType();
+			for (; t != null; t = t.BaseType) {
+				FieldInfo fi = t.GetField(name, Any | BindingFlags.DeclaredOnly);
+				if (fi != null) return fi.GetValue(o is Type ? null : o);
+			}
+			throw new MissingFieldException(name);
+		}
+
+		public static object Call(object o, string name, params object[] args) {
+			Type t = o as Type ?? o.GetType();
+			for (; t != null; t = t.BaseType) {
+				MethodInfo mi = t.GetMethod(name, Any | BindingFlags.DeclaredOnly);
+				if (mi != null) return mi.Invoke(o is Type ? null : o, args);
+			}
+			throw new MissingMethodException(name);
+		}
+
+		public static void Click(Control c, int x, int y) {
+			Call(c, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+		}
+
+		/// <summary>
+		/// Clicks the menu item with this text (without "...") somewhere in the main menu.
+		/// </summary>
+		public static void Menu(Form f, string text) {
+			MenuItem mi = find(f.Menu.MenuItems, text);
+			Assert.True(mi != null, "no menu item " + text);
+			mi.PerformClick();
+		}
+		static MenuItem find(Menu.MenuItemCollection items, string text) {
+			foreach (MenuItem mi in items) {
+				if (mi.Text.TrimEnd('.') == text) return mi;
+				MenuItem sub = find(mi.MenuItems, text);
+				if (sub != null) return sub;
+			}
+			return null;
+		}
+
+		static DialogResult defaultAnswer(Form f) {
+			return DialogResult.No;
+		}
+
+		static void answerDialogs(object sender, EventArgs e) {
+			List<Form> open = new List<Form>();
+			foreach (Form f in Application.OpenForms) open.Add(f);
+			foreach (Form f in open) {
+				if (f == UIApp.MainForm || !f.Visible || !f.Modal) continue;
+				FieldInfo text = f.GetType().GetField("msgbox_text", Any);
+				Messages.Add(text != null ? (string)text.GetValue(f) : f.Text);
+				f.DialogResult = (Answer ?? defaultAnswer)(f);
+			}
+		}
+
+		public static void Run(Type app, Action<albhed.ABForm> steps) {
+			FormCache.clear();
+			typeof(UIApp).GetField("options", Any).SetValue(null, null);
+			Messages.Clear();
+			Exception err = null;
+			Timer closer = new Timer();
+			closer.Interval = 50;
+			closer.Tick += new EventHandler(answerDialogs);
+			EventHandler idle = null;
+			idle = delegate {
+				albhed.ABForm form = albhed.App.Form;
+				if (form == null || !form.Visible || (bool)Field(form, "fFirst")) return;
+				Application.Idle -= idle;
+				try {
+					steps(form);
+				} catch (Exception ex) {
+					err = ex;
+				}
+				form.Close();
+			};
+			Application.Idle += idle;
+			closer.Start();
+			try {
+				app.GetMethod("Main", Any).Invoke(null, null);
+			} finally {
+				closer.Stop();
+				closer.Dispose();
+				Application.Idle -= idle;
+				Answer = null;
+			}
+			if (err != null) throw new Exception("step failed", err);
+		}
+	}
+}
