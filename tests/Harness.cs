@@ -37,6 +37,14 @@ namespace tests {
 			throw new MissingFieldException(name);
 		}
 
+		public static void SetField(object o, string name, object value) {
+			for (Type t = o.GetType(); t != null; t = t.BaseType) {
+				FieldInfo fi = t.GetField(name, Any | BindingFlags.DeclaredOnly);
+				if (fi != null) { fi.SetValue(o, value); return; }
+			}
+			throw new MissingFieldException(name);
+		}
+
 		public static object Call(object o, string name, params object[] args) {
 			Type t = o as Type ?? o.GetType();
 			for (; t != null; t = t.BaseType) {

@@ -24,7 +24,7 @@ namespace albhed
                 private Label labInfo;
                 /// <summary>
                 /// Picks one cell size that fits both directions, so cells stay square. Example:
-                /// client width 412 gives maxWidth 400; labInfo.Top 262 gives maxTop 250. An 8x6
+                /// client width 412 gives maxWidth 400; labInfo.Top 262 and no toolbar give maxTop 250. An 8x6
                 /// board then gets wPix 50 and hPix 41, so 41 is used and the panel is 329x247.
                 /// </summary>
                 private void resizeGamePanel() 
@@ -33,7 +33,7 @@ namespace albhed
                         IBoardUI        b = App.BoardUI;
                         int     maxBottom = labInfo.Top;
                         int maxTop = labInfo.Top  - 2*d;
-                        int rw = 0;
+                        int rw = tbMain.Height; // the toolbar sits above the board here
                         maxTop -= rw; 
                         int maxWidth = ClientSize.Width - 2*d;
                         int wPix = maxWidth / b.Width;

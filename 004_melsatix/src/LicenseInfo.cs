@@ -30,7 +30,7 @@ namespace melsatix . lic
 			get
 			{ // "/Windows/censlc1.dll" ;
 				string fol = ce . CeUtil . WindowsFolderPath ;
-				string licPath = string . Format ( "{0}\\censlc{1}.dll" , fol , productVerSignature [ 0 ] ) ;
+				string licPath = Path . Combine ( fol , string . Format ( "censlc{0}.dll" , productVerSignature [ 0 ] ) ) ;
 				return licPath ;
 			}
 		}

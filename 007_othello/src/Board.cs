@@ -117,6 +117,11 @@ namespace othello {
       int idx = side2Index(sideToMove);
       int deltaWVal = weightedVals[idx, depth] - weightedVals[1-idx, depth];
       int deltaPieces = pieces[idx, depth] - pieces[1-idx, depth];
+      // A game that has ended is decided by the coin count.
+      if (GameHasEnded) {
+        int win = App.Game.EParams.WinValue;
+        return deltaPieces > 0 ? win : deltaPieces < 0 ? -win : 0;
+      }
       // Scored from the view of sideToMove: each coin of difference weighs 6, plus the weight
       // difference.
       return deltaPieces * 6 + deltaWVal;
@@ -144,11 +149,71 @@ namespace othello {
 
     }
 
+    /// <summary>
+    /// Ended when neither side can move: the board is full, a side has no coins left, or both
+    /// sides could only pass.
+    /// </summary>
     public bool GameHasEnded {
-      get { return false; }
+      get {
+        int total = pieces[0, depth] + pieces[1, depth];
+        if (total == width * height || pieces[0, depth] == 0 || pieces[1, depth] == 0) return true;
+        return mustPass(sideToMove) && mustPass(-sideToMove);
+      }
     }
 
     public void notify(alphabeta.NotificationTypeEnum ne, params object[] args) {
+    }
+
+    public void moveDo(alphabeta.Move move) {
+      Move mv = move as Move;
+      // A pass (-1,-1) only switches the side to move.
+      if (mv.x >= 0 && mv.y >= 0) {
+        copyBoard(depth, depth + 1);
+        depth++;
+        int me = side2Index(sideToMove);
+        board[depth, mv.y, mv.x] = (sbyte)sideToMove;
+        pieces[me, depth]++;
+        weightedVals[me, depth] += weights[mv.y, mv.x];
+        //Turn the opponents coins enclosed in each direction
+        for (int dy = -1; dy <= 1; ++dy) {
+          for (int dx = -1; dx <= 1; ++dx) {
+            if ((dx == 0) && (dy == 0)) continue;
+            int n = 0;
+            int nx = mv.x + dx;
+            int ny = mv.y + dy;
+            while (nx >= 0 && nx < Board.width && ny >= 0 && ny < Board.height && board[depth, ny, nx] == -sideToMove) {
+              nx += dx;
+              ny += dy;
+              n++;
+            }
+            if (n == 0 || nx < 0 || nx >= Board.width || ny < 0 || ny >= Board.height || board[depth, ny, nx] != sideToMove)
+              continue;
+            for (int i = 1; i <= n; i++) {
+              int tx = mv.x + i * dx;
+              int ty = mv.y + i * dy;
+              board[depth, ty, tx] = (sbyte)sideToMove;
+              weightedVals[me, depth] += weights[ty, tx];
+              weightedVals[1-me, depth] -= weights[ty, tx];
+            }
+            pieces[me, depth] += n;
+            pieces[1-me, depth] -= n;
+          }
+        }
+      }
+      sideToMove = -sideToMove;
+    }
+
+    private alphabeta.Move[] passCheckMoves;
+
+    /// <summary>
+    /// True when side has no square to move to, only the pass.
+    /// </summary>
+    private bool mustPass(int side) {
+      int old = sideToMove;
+      sideToMove = side;
+      generateMoves(ref passCheckMoves, 0, true);
+      sideToMove = old;
+      return (passCheckMoves[0] as Move).x < 0;
     }
 
     public void moveUndo(alphabeta.Move move) {

@@ -31,7 +31,7 @@ namespace melsatix.ce
 			FAVORITES       =0x0016,
 		}
 		[DllImport("coredll.dll")]
-		private static extern bool SHGetSpecialFolderPath(int hwndOwner, string lpszPath,SpecialFolderEnum nFolder,bool fCreate);
+		private static extern bool SHGetSpecialFolderPath(int hwndOwner, System.Text.StringBuilder lpszPath,SpecialFolderEnum nFolder,bool fCreate);
 		
 		private static int[] customColors;
 
@@ -210,10 +210,10 @@ namespace melsatix.ce
 		/// <returns></returns>
 		public static string getSpecialFolderPath(SpecialFolderEnum nCSIDL)
 		{
-			// The path is expected in this buffer, ending at a null. If there is no null (-1) or
-			// the path is empty (0), all 1000 spaces are returned.
-			string ret=new string(' ',1000);
-			SHGetSpecialFolderPath(0,ret,nCSIDL,true);
+			// The path comes back in this buffer; a string buffer would only be a copy.
+			System.Text.StringBuilder sb=new System.Text.StringBuilder(1000);
+			SHGetSpecialFolderPath(0,sb,nCSIDL,true);
+			string ret=sb.ToString();
 			int i=ret.IndexOf('\0');
 			if (i>0)
 			{
@@ -229,9 +229,9 @@ namespace melsatix.ce
 			get
 			{
 				// The Windows folder is taken as the parent of the Fonts folder, so
-				// "\Windows\Fonts" gives "\Windows". A path without a backslash gives "\".
+				// "\Windows\Fonts" gives "\Windows". A path without a separator gives "\".
 				string str=getSpecialFolderPath(SpecialFolderEnum.FONTS);
-				int p=str.LastIndexOf('\\');
+				int p=str.LastIndexOf(Path.DirectorySeparatorChar);
 				if (p<0)
 				{
 					return "\\";
