@@ -12,7 +12,7 @@ namespace tests {
 	/// <summary>
 	/// Starts a game through its Main, as a user does, runs the steps from its message loop once
 	/// the first game has started, then closes the window. Modal dialogs that come up on the way
-	/// are answered by Answer; their texts, or titles, are kept in Messages.
+	/// are answered by Answer (None: not yet); their texts, or titles, are kept in Messages.
 	/// </summary>
 	static class Harness {
 		public static List<string> Messages = new List<string>();
@@ -79,14 +79,45 @@ namespace tests {
 			return DialogResult.No;
 		}
 
+		/// <summary>
+		/// Presses a button of the dialog's toolbar (0 is OK, 1 Cancel) and gives the result.
+		/// </summary>
+		public static DialogResult Press(Form f, int button) {
+			foreach (Control c in f.Controls) {
+				ToolBar tb = c as ToolBar;
+				if (tb != null) Call(tb, "OnButtonClick", new ToolBarButtonClickEventArgs(tb.Buttons[button]));
+			}
+			return f.DialogResult;
+		}
+
+		public static Control Find(Control parent, Type type, string text) {
+			foreach (Control c in parent.Controls) {
+				if (type.IsInstanceOfType(c) && (text == null || c.Text == text)) return c;
+				Control inner = Find(c, type, text);
+				if (inner != null) return inner;
+			}
+			return null;
+		}
+
+		static List<Form> answering = new List<Form>();
+		static Exception failure;
+
 		static void answerDialogs(object sender, EventArgs e) {
 			List<Form> open = new List<Form>();
 			foreach (Form f in Application.OpenForms) open.Add(f);
 			foreach (Form f in open) {
-				if (f == UIApp.MainForm || !f.Visible || !f.Modal) continue;
+				if (f == UIApp.MainForm || !f.Visible || !f.Modal || answering.Contains(f)) continue;
+				answering.Add(f);
 				FieldInfo text = f.GetType().GetField("msgbox_text", Any);
 				Messages.Add(text != null ? (string)text.GetValue(f) : f.Text);
-				f.DialogResult = (Answer ?? defaultAnswer)(f);
+				DialogResult r = DialogResult.Cancel;
+				try {
+					r = (Answer ?? defaultAnswer)(f);
+				} catch (Exception ex) {
+					failure = failure ?? ex;
+				}
+				if (r != DialogResult.None) f.DialogResult = r;
+				answering.Remove(f);
 			}
 		}
 
@@ -108,6 +139,7 @@ namespace tests {
 				} catch (Exception ex) {
 					err = ex;
 				}
+				Answer = null;
 				form.Close();
 			};
 			Application.Idle += idle;
@@ -120,6 +152,8 @@ namespace tests {
 				Application.Idle -= idle;
 				Answer = null;
 			}
+			err = err ?? failure;
+			failure = null;
 			if (err != null) throw new Exception("step failed", err);
 		}
 	}

@@ -107,7 +107,7 @@ namespace melsatix . lic
 			{
 				// Preset so that any plain false return reports the generic message. The specific
 				// cases below overwrite it.
-				LastError = Localization . Localizer . format ( "Registration code error§de:Falscher Registrierungscode" ) ;
+				LastError = loc . L . format ( "Registration code error§de:Falscher Registrierungscode" ) ;
 				if ( RegKey == null )
 					return false ;
 				// The lowered key is stored back. IsRegistered then caches this lowered form, so
@@ -245,8 +245,8 @@ namespace melsatix . lic
 
 				int num = ( int ) ( MinutesUsed / 60 ) ;
 				if ( num > 0 )
-					return num + Localization . Localizer . format ( " hours§de: Stunden" ) ;
-				return ( ( int ) MinutesUsed ) + Localization . Localizer . format ( " minutes§de: Minuten" ) ;
+					return num + loc . L . format ( " hours§de: Stunden" ) ;
+				return ( ( int ) MinutesUsed ) + loc . L . format ( " minutes§de: Minuten" ) ;
 			}
 		}
 
