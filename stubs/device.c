@@ -204,12 +204,16 @@ int RegCreateKeyEx(uint32_t key, const char *subKey, uint32_t reserved, const ch
 	return ERROR_SUCCESS;
 }
 
-/* The owner is the user's full name from the password database, else the login name. */
-int RegQueryValueEx(uint32_t key, const char *name, int reserved, uint32_t *type, uint16_t *data, uint32_t *size)
+/* The owner is the user's full name from the password database, else the login name. Unicode. */
+int RegQueryValueEx(uint32_t key, const uint16_t *name, int reserved, uint32_t *type, uint16_t *data, uint32_t *size)
 {
 	(void)reserved;
+	const char *owner_name = "Owner";
 	struct passwd *pw = getpwuid(getuid());
-	if (key != owner_key || name == NULL || strcmp(name, "Owner") != 0 || pw == NULL)
+	int i = 0;
+	while (name != NULL && owner_name[i] != 0 && name[i] == (unsigned char)owner_name[i])
+		i++;
+	if (key != owner_key || name == NULL || owner_name[i] != 0 || name[i] != 0 || pw == NULL)
 		return ERROR_FILE_NOT_FOUND;
 	const char *owner = pw->pw_gecos != NULL && *pw->pw_gecos && *pw->pw_gecos != ',' ? pw->pw_gecos : pw->pw_name;
 	size_t n = strcspn(owner, ",");

@@ -25,6 +25,7 @@ namespace tests {
 		static Harness() {
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Home, "config"));
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Home, "data"));
+			Environment.SetEnvironmentVariable("HOME", Home);
 		}
 		const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
@@ -124,6 +125,21 @@ namespace tests {
 		public static void Run(Type app, Action<albhed.ABForm> steps) {
 			FormCache.clear();
 			typeof(UIApp).GetField("options", Any).SetValue(null, null);
+			// the first game is started by the first paint
+			loop(() => app.GetMethod("Main", Any).Invoke(null, null),
+				() => albhed.App.Form != null && !(bool)Field(albhed.App.Form, "fFirst"),
+				() => steps(albhed.App.Form));
+		}
+
+		/// <summary>
+		/// Runs form as a program's main window and the steps once it is shown.
+		/// </summary>
+		public static void Show(Form form, Action steps) {
+			UIApp.MainForm = form;
+			loop(() => Application.Run(form), () => true, steps);
+		}
+
+		static void loop(Action run, Func<bool> ready, Action steps) {
 			Messages.Clear();
 			Exception err = null;
 			Timer closer = new Timer();
@@ -131,11 +147,11 @@ namespace tests {
 			closer.Tick += new EventHandler(answerDialogs);
 			EventHandler idle = null;
 			idle = delegate {
-				albhed.ABForm form = albhed.App.Form;
-				if (form == null || !form.Visible || (bool)Field(form, "fFirst")) return;
+				Form form = UIApp.MainForm;
+				if (form == null || !form.Visible || !ready()) return;
 				Application.Idle -= idle;
 				try {
-					steps(form);
+					steps();
 				} catch (Exception ex) {
 					err = ex;
 				}
@@ -145,7 +161,7 @@ namespace tests {
 			Application.Idle += idle;
 			closer.Start();
 			try {
-				app.GetMethod("Main", Any).Invoke(null, null);
+				run();
 			} finally {
 				closer.Stop();
 				closer.Dispose();

@@ -78,9 +78,9 @@ namespace melsatix.ce
 		[DllImport("Coredll")] internal static extern int  RegCreateKeyEx(uint hKey,string lpSubKey,uint Reserved,string lpClass,uint dwOptions,int samDesired,IntPtr lpSecurityAttributes,ref uint phkResult,ref uint lpdwDisposition);
 		/// <summary>
 		/// lpcbData is in bytes in both directions: the buffer capacity on entry and the written
-		/// size on return.
+		/// size on return. Unicode, as on the device, so that the value comes back in lpData.
 		/// </summary>
-		[DllImport("Coredll")] internal static extern int  RegQueryValueEx(uint hKey, string lpValueName, int lpReserved,ref uint lpType, char[] lpData, ref uint lpcbData);
+		[DllImport("Coredll", CharSet=CharSet.Unicode)] internal static extern int  RegQueryValueEx(uint hKey, string lpValueName, int lpReserved,ref uint lpType, char[] lpData, ref uint lpcbData);
 		/// <summary>
 		/// Draws the focus rectangle r, given as left, top, right, bottom in a CeRect.
 		/// </summary>

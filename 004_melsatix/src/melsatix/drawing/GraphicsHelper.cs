@@ -93,7 +93,7 @@ namespace melsatix.drawing
 				int x0 = i;
 				int x1 = sz.Width - i-1;
 				int y0 = i;
-				int y1 = sz.Height-1;
+				int y1 = sz.Height-i-1;
 						
 				Color c = scaleColor(Color.White, c0, (i*100)/border);
 				Pen pen = new Pen(c);

@@ -14,8 +14,8 @@ namespace melsatix.ui {
 		public static System.Windows.Forms.Form MainForm;
 		public static string AppPath {
 			get {
-				// The folder of the running assembly, taken from its CodeBase.
-				string fullPath=IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase.ToString());
+				// The folder of the running assembly, as a plain path (CodeBase would be a file: URI).
+				string fullPath=IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 				return fullPath;
 			}
 		}

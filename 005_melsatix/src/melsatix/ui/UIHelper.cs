@@ -160,7 +160,7 @@ namespace melsatix.ui
         [Obsolete]
         public static void addCmdItem_Exit(Forms.MenuItem parentMenu)
         {
-            addCmdItem_Exit(parentMenu);
+            UIApp.addCmdItem_Exit(parentMenu);
         }
         private class OKCancel
         {

@@ -38,6 +38,7 @@ namespace melsatix.ui {
 			this.form=f;
 			form.Closing += new System.ComponentModel.CancelEventHandler(OnClosing);
 			form.Resize += new EventHandler(OnResize);
+			form.Move += new EventHandler(OnMove);
 			form.Load+=new EventHandler(OnLoad);
 		}
 

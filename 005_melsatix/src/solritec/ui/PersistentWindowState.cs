@@ -84,6 +84,7 @@ namespace solritec.ui {
 			this.form					=		f;
 			this.form.Closing			+=		new CancelEventHandler(this.OnClosing);
 			this.form.Resize			+=		new EventHandler(this.OnResize);
+			this.form.Move				+=		new EventHandler(this.OnMove);
 			this.form.Load				+=		new EventHandler(this.OnLoad);
 		}
 

@@ -183,10 +183,11 @@ namespace melsatix.ui.dlg
 		{
 			if (fIgnoreValidate)
 				return;
-			// Taking focus away from the current field triggers its Validating event. The
-			// validator sets hasInvalidControl on failure, and that keeps the form open.
+			// Validating the fields raises their Validating events (taking the focus away does
+			// not on every platform). The validator sets hasInvalidControl on failure, and that
+			// keeps the form open.
 			hasInvalidControl = false;
-			mainForm.Focus();
+			mainForm.ValidateChildren();
 			if (hasInvalidControl) {
 				e.Cancel = true;
 			}
