@@ -64,6 +64,8 @@ namespace melsatix.ui.dlg
 				maxY += 24;
 			}
 			parent.Size = new Size(maxX, maxY);
+			// Filling the form keeps the pages below the OK/Cancel toolbar where it docks at the top.
+			parent.Dock = DockStyle.Fill;
 			mainForm = new DialogForm(this);
 			mainForm.Size = new Size(500,500);
 			mainForm.Closing += new CancelEventHandler(mainForm_Closing);
