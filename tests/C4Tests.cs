@@ -19,17 +19,6 @@ namespace tests {
 			return board.StringValue.Replace("/", "").Length;
 		}
 
-		static void drop(int col) {
-			Control gp = App.AppLogic.GamePanel;
-			int fw = Math.Min(gp.ClientSize.Width / 7, gp.ClientSize.Height / 6);
-			Harness.Click(gp, col * fw + fw / 2, 3 * fw);
-		}
-
-		static string info(Form f) {
-			foreach (Control c in f.Controls) if (c is Label) return c.Text;
-			return null;
-		}
-
 		[Fact]
 		public void StartsWithBoardShownAndPlaysAgainstTheComputer() {
 			Harness.Run(Game, f => {
@@ -37,10 +26,10 @@ namespace tests {
 				Control gp = App.AppLogic.GamePanel;
 				Assert.True(gp.Visible && gp.Width > 100 && gp.Bottom <= f.ClientSize.Height);
 				Assert.Equal(0, balls());
-				drop(3);
+				Harness.Drop(3);
 				Assert.StartsWith("1", column(3));
 				Assert.Equal(2, balls());
-				Assert.Equal("Your move!", info(f));
+				Assert.Equal("Your move!", Harness.Info(f));
 				// keys: Right moves the cursor to column 4, Enter drops there
 				Harness.Call(f, "OnKeyDown", new KeyEventArgs(Keys.Right));
 				Harness.Call(f, "OnKeyDown", new KeyEventArgs(Keys.Enter));
@@ -53,7 +42,7 @@ namespace tests {
 		public void FullColumnIsIgnored() {
 			Harness.Run(Game, f => {
 				App.Game.init("101010");
-				drop(0);
+				Harness.Drop(0);
 				Assert.Equal(6, balls());
 				Assert.Equal(1, App.Board.SideToMove);
 			});
@@ -63,12 +52,12 @@ namespace tests {
 		public void FourInARowEndsTheGameWithTheResult() {
 			Harness.Run(Game, f => {
 				App.Game.init("111/000");
-				drop(0);
+				Harness.Drop(0);
 				Assert.True(App.Game.HasEnded);
 				Assert.Equal(alphabeta.GameResult.WinHuman, App.Game.Result);
-				Assert.Equal("You won", info(f));
+				Assert.Equal("You won", Harness.Info(f));
 				Assert.Contains("You won", Harness.Messages);
-				drop(1);
+				Harness.Drop(1);
 				Assert.Equal(7, balls());
 			});
 		}
@@ -78,9 +67,9 @@ namespace tests {
 			Harness.Run(Game, f => {
 				// the computer (0) has three in column 1; the human plays elsewhere
 				App.Game.init("1/000/1//1");
-				drop(6);
+				Harness.Drop(6);
 				Assert.Equal(alphabeta.GameResult.WinComputer, App.Game.Result);
-				Assert.Equal("I won", info(f));
+				Assert.Equal("I won", Harness.Info(f));
 			});
 		}
 	}

@@ -11,16 +11,6 @@ namespace tests {
 	public class FrameworkTests {
 		static Type Game = typeof(c4.App);
 
-		static void drop(int col) {
-			Control gp = App.AppLogic.GamePanel;
-			int fw = Math.Min(gp.ClientSize.Width / 7, gp.ClientSize.Height / 6);
-			Harness.Click(gp, col * fw + fw / 2, 3 * fw);
-		}
-
-		static string[] moves() {
-			return App.Game.GameMovesAsString.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-		}
-
 		static string[] lines(string file) {
 			return Array.FindAll(File.ReadAllLines(file), l => l.Length > 0);
 		}
@@ -35,11 +25,11 @@ namespace tests {
 		[Fact]
 		public void NewOffersToSaveAChangedGameThenStartsOver() {
 			Harness.Run(Game, f => {
-				drop(3);
+				Harness.Drop(3);
 				Assert.True(f.HasChanged);
 				Harness.Menu(f, "New");
 				Assert.Contains("Save As", Harness.Messages);
-				Assert.Empty(moves());
+				Assert.Empty(Harness.Moves());
 				Assert.False(f.HasChanged);
 			});
 		}
@@ -48,14 +38,14 @@ namespace tests {
 		public void SaveWritesTheMovesAndSaveReusesTheName() {
 			string file = tempFile(null);
 			Harness.Run(Game, f => {
-				drop(3);
+				Harness.Drop(3);
 				Harness.Call(Harness.Field(f, "osh"), "save", file);
-				Assert.Equal(moves(), lines(file));
+				Assert.Equal(Harness.Moves(), lines(file));
 				Assert.Equal("3,5", lines(file)[0]);
-				drop(2);
+				Harness.Drop(2);
 				Harness.Menu(f, "Save");
 				Assert.Equal(4, lines(file).Length);
-				Assert.Equal(moves(), lines(file));
+				Assert.Equal(Harness.Moves(), lines(file));
 			});
 		}
 
@@ -64,8 +54,8 @@ namespace tests {
 			string file = tempFile("3,5\n");
 			Harness.Run(Game, f => {
 				Harness.Call(Harness.Field(f, "osh"), "open", file);
-				Assert.Equal(2, moves().Length);
-				Assert.Equal("3,5", moves()[0]);
+				Assert.Equal(2, Harness.Moves().Length);
+				Assert.Equal("3,5", Harness.Moves()[0]);
 				Assert.Equal(1, App.Board.SideToMove);
 				Assert.False(f.HasChanged);
 			});
@@ -75,25 +65,25 @@ namespace tests {
 		public void OpenOfABadFileSaysSoAndStartsANewGame() {
 			string file = tempFile("3,5\n3,5\n");
 			Harness.Run(Game, f => {
-				drop(1);
+				Harness.Drop(1);
 				f.HasChanged = false;
 				Harness.Call(Harness.Field(f, "osh"), "open", file);
 				Assert.StartsWith("Can't open <" + file + ">", Harness.Messages[0]);
-				Assert.Empty(moves());
+				Assert.Empty(Harness.Moves());
 			});
 		}
 
 		[Fact]
 		public void UndoStepsBackBothMovesAndRedoReplaysThem() {
 			Harness.Run(Game, f => {
-				drop(3);
-				drop(3);
-				string[] all = moves();
+				Harness.Drop(3);
+				Harness.Drop(3);
+				string[] all = Harness.Moves();
 				Harness.Menu(f, "Undo");
-				Assert.Equal(2, moves().Length);
+				Assert.Equal(2, Harness.Moves().Length);
 				Assert.Equal(1, App.Board.SideToMove);
 				Harness.Menu(f, "Redo");
-				Assert.Equal(all, moves());
+				Assert.Equal(all, Harness.Moves());
 			});
 		}
 
@@ -109,7 +99,7 @@ namespace tests {
 		public void ExitAsksToSaveAChangedGameAndKeepsTheOptions() {
 			Harness.Run(Game, f => {
 				App.Options.Depth = 4;
-				drop(3);
+				Harness.Drop(3);
 				Harness.Menu(f, "Exit");
 				Assert.False(f.Visible);
 				Assert.Equal("Do you want to save the game?", Harness.Messages[0]);

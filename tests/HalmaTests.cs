@@ -24,15 +24,6 @@ namespace tests {
 			Harness.Click(gp, r.X + r.Width / 2, r.Y + r.Height / 2);
 		}
 
-		static string[] moves() {
-			return App.Game.GameMovesAsString.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-		}
-
-		static string info(Form f) {
-			foreach (Control c in f.Controls) if (c is Label) return c.Text;
-			return null;
-		}
-
 		/// <summary>
 		/// Empties the holes and puts the pieces; the progress of each side is what its moves from
 		/// the start rows would have made (ten pieces: rows 15-18 for the human, 2-5 for the computer).
@@ -52,21 +43,21 @@ namespace tests {
 		[Fact]
 		public void SelectAPieceThenStepAndTheComputerAnswers() {
 			Harness.Run(Game, f => {
-				Assert.Equal("Your move! Progress You: 0% I: 0%", info(f));
+				Assert.Equal("Your move! Progress You: 0% I: 0%", Harness.Info(f));
 				click(8, 14);
 				click(9, 15);
 				click(10, 4);
 				click(9, 11);
-				Assert.Empty(moves());
+				Assert.Empty(Harness.Moves());
 				click(7, 15);
 				click(8, 14);
-				Assert.Equal(2, moves().Length);
-				Assert.Equal("7,15;8,14", moves()[0]);
+				Assert.Equal(2, Harness.Moves().Length);
+				Assert.Equal("7,15;8,14", Harness.Moves()[0]);
 				Assert.Equal(0, cells[15, 7]);
 				Assert.Equal(1, cells[14, 8]);
 				Assert.Equal(1, progress("valHu"));
 				Assert.True(progress("valCo") > 0);
-				Assert.Matches(@"^Your move! Progress You: 0% I: \d+%$", info(f));
+				Assert.Matches(@"^Your move! Progress You: 0% I: \d+%$", Harness.Info(f));
 			});
 		}
 
@@ -76,10 +67,10 @@ namespace tests {
 				position(new[] { 10, 14, 11, 13, 13, 11, 10, 18, 9, 17, 11, 17, 8, 16, 10, 16, 12, 16, 7, 15 }, computerStart);
 				click(10, 14);
 				click(14, 10);
-				Assert.Equal("10,14;14,10", moves()[0]);
+				Assert.Equal("10,14;14,10", Harness.Moves()[0]);
 				Assert.Equal(1, cells[10, 14]);
 				Assert.Equal(0, cells[14, 10]);
-				Assert.Equal(2, moves().Length);
+				Assert.Equal(2, Harness.Moves().Length);
 			});
 		}
 
@@ -93,8 +84,8 @@ namespace tests {
 				Assert.Equal(DestVal, progress("valHu"));
 				Assert.True(App.Game.HasEnded);
 				Assert.Equal(alphabeta.GameResult.WinHuman, App.Game.Result);
-				Assert.Equal("You won", info(f));
-				Assert.Single(moves());
+				Assert.Equal("You won", Harness.Info(f));
+				Assert.Single(Harness.Moves());
 			});
 		}
 
@@ -108,7 +99,7 @@ namespace tests {
 				click(3, 9);
 				Assert.Equal(DestVal, progress("valCo"));
 				Assert.Equal(alphabeta.GameResult.WinComputer, App.Game.Result);
-				Assert.Equal("I won", info(f));
+				Assert.Equal("I won", Harness.Info(f));
 			});
 		}
 	}

@@ -55,6 +55,24 @@ namespace tests {
 			throw new MissingMethodException(name);
 		}
 
+		/// <summary>The status line of the game window.</summary>
+		public static string Info(Form f) {
+			foreach (Control c in f.Controls) if (c is Label) return c.Text;
+			return null;
+		}
+
+		/// <summary>The moves of the game so far, as they are saved.</summary>
+		public static string[] Moves() {
+			return albhed.App.Game.GameMovesAsString.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+		}
+
+		/// <summary>A click on a column of the c4 board.</summary>
+		public static void Drop(int col) {
+			Control gp = albhed.App.AppLogic.GamePanel;
+			int fw = Math.Min(gp.ClientSize.Width / 7, gp.ClientSize.Height / 6);
+			Click(gp, col * fw + fw / 2, 3 * fw);
+		}
+
 		public static void Click(Control c, int x, int y) {
 			Call(c, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
 		}

@@ -17,15 +17,6 @@ namespace tests {
 			Harness.Click(gp, x * gp.Width / 8 + 2, y * gp.Height / 8 + 2);
 		}
 
-		static string[] moves() {
-			return App.Game.GameMovesAsString.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-		}
-
-		static string info(Form f) {
-			foreach (Control c in f.Controls) if (c is Label) return c.Text;
-			return null;
-		}
-
 		static void open(Form f, string content) {
 			string file = Path.Combine(Harness.Home, Guid.NewGuid().ToString("N") + ".sot");
 			Directory.CreateDirectory(Harness.Home);
@@ -36,13 +27,13 @@ namespace tests {
 		[Fact]
 		public void ALegalClickTurnsCoinsAndTheComputerAnswers() {
 			Harness.Run(Game, f => {
-				Assert.Equal("Your move! You: 2 Me: 2", info(f));
+				Assert.Equal("Your move! You: 2 Me: 2", Harness.Info(f));
 				click(0, 0);
-				Assert.Empty(moves());
+				Assert.Empty(Harness.Moves());
 				click(4, 2);
-				Assert.Equal(2, moves().Length);
-				Assert.Equal("4,2", moves()[0]);
-				Assert.Equal("Your move! You: 3 Me: 3", info(f));
+				Assert.Equal(2, Harness.Moves().Length);
+				Assert.Equal("4,2", Harness.Moves()[0]);
+				Assert.Equal("Your move! You: 3 Me: 3", Harness.Info(f));
 			});
 		}
 
@@ -51,14 +42,14 @@ namespace tests {
 			string saved = Path.Combine(Harness.Home, "pass.sot");
 			Harness.Run(Game, f => {
 				open(f, BeforeHumanPass);
-				Assert.Equal(10, moves().Length);
+				Assert.Equal(10, Harness.Moves().Length);
 				click(0, 7);
-				Assert.Equal(12, moves().Length);
-				Assert.Equal("-1,-1", moves()[10]);
+				Assert.Equal(12, Harness.Moves().Length);
+				Assert.Equal("-1,-1", Harness.Moves()[10]);
 				Harness.Call(Harness.Field(f, "osh"), "save", saved);
-				string[] all = moves();
+				string[] all = Harness.Moves();
 				Harness.Call(Harness.Field(f, "osh"), "open", saved);
-				Assert.Equal(all, moves());
+				Assert.Equal(all, Harness.Moves());
 			});
 		}
 
@@ -70,10 +61,10 @@ namespace tests {
 				click(0, 2);
 				Assert.True(App.Game.HasEnded);
 				Assert.Equal(alphabeta.GameResult.WinHuman, App.Game.Result);
-				Assert.Equal("You won", info(f));
+				Assert.Equal("You won", Harness.Info(f));
 				Assert.Contains("You won", Harness.Messages);
 				click(7, 7);
-				Assert.Equal(11, moves().Length);
+				Assert.Equal(11, Harness.Moves().Length);
 			});
 		}
 	}
