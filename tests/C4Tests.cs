@@ -26,15 +26,16 @@ namespace tests {
 				Control gp = App.AppLogic.GamePanel;
 				Assert.True(gp.Visible && gp.Width > 100 && gp.Bottom <= f.ClientSize.Height);
 				Assert.Equal(0, balls());
-				Harness.Drop(3);
-				Assert.StartsWith("1", column(3));
+				// keys: Right Right Enter drops in the third column, Left wraps to the last, Down drops
+				foreach (Keys k in new[] { Keys.Right, Keys.Right, Keys.Enter }) Harness.Key(gp, k);
+				Assert.StartsWith("1", column(2));
 				Assert.Equal(2, balls());
 				Assert.Equal("Your move!", Harness.Info(f));
-				// keys: Right moves the cursor to column 4, Enter drops there
-				Harness.Call(f, "OnKeyDown", new KeyEventArgs(Keys.Right));
-				Harness.Call(f, "OnKeyDown", new KeyEventArgs(Keys.Enter));
-				Assert.Equal(4, balls());
-				Assert.Contains("1", column(4));
+				foreach (Keys k in new[] { Keys.Left, Keys.Left, Keys.Left, Keys.Down }) Harness.Key(gp, k);
+				Assert.Contains("1", column(6));
+				Harness.Drop(3);
+				Assert.Contains("1", column(3));
+				Assert.Equal(6, balls());
 			});
 		}
 

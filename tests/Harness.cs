@@ -73,6 +73,12 @@ namespace tests {
 			Click(gp, col * fw + fw / 2, 3 * fw);
 		}
 
+		/// <summary>A key down as the message loop hands it to the focused control.</summary>
+		public static void Key(Control c, Keys k) {
+			Message m = Message.Create(c.Handle, 0x100, (IntPtr)(int)k, IntPtr.Zero);
+			if (c.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed) Call(c, "WndProc", m);
+		}
+
 		public static void Click(Control c, int x, int y) {
 			Call(c, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
 		}

@@ -43,6 +43,7 @@ namespace tests {
 			Harness.Run(Game, f => {
 				open(f, BeforeHumanPass);
 				Assert.Equal(10, Harness.Moves().Length);
+				Assert.Equal("Your move! You: 10 Me: 4", Harness.Info(f));
 				click(0, 7);
 				Assert.Equal(12, Harness.Moves().Length);
 				Assert.Equal("-1,-1", Harness.Moves()[10]);

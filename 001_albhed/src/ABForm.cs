@@ -226,6 +226,7 @@ namespace albhed
                                 sr.Close();
                                 App.Game.makeMoves(s); 
                         }
+                        gp.setInfo();
                         hasChanged = false;
                 }
 

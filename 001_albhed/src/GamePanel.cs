@@ -18,6 +18,15 @@ namespace albhed {
                 public void keyDown(KeyEventArgs e) {
                         OnKeyDown(e);
                 }
+                /// <summary>
+                /// The arrow keys are the panel's input, not focus moves, so they reach OnKeyDown.
+                /// </summary>
+                protected override bool IsInputKey(Keys keyData) {
+                        switch(keyData & Keys.KeyCode) {
+                                case Keys.Left: case Keys.Right: case Keys.Up: case Keys.Down: return true;
+                        }
+                        return base.IsInputKey(keyData);
+                }
 
                 /// <summary>
                 /// Does nothing while the result is StillInProgress. Otherwise it shows the result in the
