@@ -121,6 +121,13 @@ int CreateProcess(const char *image, const char *cmdLine, HANDLE pa, HANDLE ta, 
 	return 1;
 }
 
+/* CreateProcess hands out no process or thread handles here, so there is nothing to close. */
+BOOL CloseHandle(int32_t handle)
+{
+	(void)handle;
+	return 1;
+}
+
 /* Writes the path of the running program as UTF-16 (ASCII and UTF-8 sequences kept as bytes). */
 int GetModuleFileName(int module, uint16_t *buf, int size)
 {
@@ -189,7 +196,7 @@ BOOL SHGetSpecialFolderPath(int hwnd, char *path, int csidl, BOOL create)
 
 /* ---- the owner entry of the registry: this machine's user ---- */
 
-enum { ERROR_SUCCESS = 0, ERROR_FILE_NOT_FOUND = 2, ERROR_MORE_DATA = 234 };
+enum { ERROR_SUCCESS = 0, ERROR_FILE_NOT_FOUND = 2, ERROR_INVALID_HANDLE = 6, ERROR_MORE_DATA = 234 };
 #define HKEY_CURRENT_USER 0x80000001u
 static const uint32_t owner_key = 1;
 
@@ -202,6 +209,12 @@ int RegCreateKeyEx(uint32_t key, const char *subKey, uint32_t reserved, const ch
 	*result = owner_key;
 	*disposition = 2; /* REG_OPENED_EXISTING_KEY */
 	return ERROR_SUCCESS;
+}
+
+/* The owner key is the only key and stays valid; closing it ends nothing. */
+int RegCloseKey(uint32_t key)
+{
+	return key == owner_key ? ERROR_SUCCESS : ERROR_INVALID_HANDLE;
 }
 
 /* The owner is the user's full name from the password database, else the login name. Unicode. */
@@ -266,8 +279,8 @@ BOOL RemoveFontResource(const char *file)
 	return 1;
 }
 
-/* A font object made from the 28 bytes of LOGFONT fields and the face name that follow them. */
-typedef struct { int32_t height; unsigned char rest[24]; char face[32]; } LOGFONT;
+/* A font object made from the 28 bytes of LOGFONT fields and the UTF-16 face name that follow them. */
+typedef struct { int32_t height; unsigned char rest[24]; uint16_t face[32]; } LOGFONT;
 typedef struct { uint32_t magic; LOGFONT lf; } FONT;
 #define FONT_MAGIC 0x464f4e54u
 

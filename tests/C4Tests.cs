@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 using albhed;
@@ -71,6 +72,27 @@ namespace tests {
 				Harness.Drop(6);
 				Assert.Equal(alphabeta.GameResult.WinComputer, App.Game.Result);
 				Assert.Equal("I won", Harness.Info(f));
+				// at level 4 it fills the gap in 0 0 _ 0 rather than block the human's column
+				App.Game.Depth = 4;
+				App.Game.init("0/0//0//11/1");
+				Harness.Drop(5);
+				Assert.Equal(alphabeta.GameResult.WinComputer, App.Game.Result);
+			});
+		}
+
+		[Fact]
+		public void AtAHigherLevelTheComputerPlaysAMoveOfItsDeepestSearch() {
+			Harness.Run(Game, f => {
+				App.Game.Depth = 5;
+				object recorder = Harness.Field(Harness.Call(App.Game, "get_engine"), "mr");
+				for (int n = 0; n < 10; n++) {
+					App.Game.init("10//////");
+					Harness.Drop(2);
+					Array found = (Array)Harness.Call(recorder, "getMoveList");
+					int deepest = (int)Harness.Field(found.GetValue(0), "depth");
+					string reply = Harness.Moves()[1];
+					Assert.Contains(found.Cast<object>(), r => (int)Harness.Field(r, "depth") == deepest && Harness.Field(r, "move").ToString() == reply);
+				}
 			});
 		}
 	}

@@ -46,6 +46,10 @@ namespace tests {
 				Harness.Menu(f, "Save");
 				Assert.Equal(4, lines(file).Length);
 				Assert.Equal(Harness.Moves(), lines(file));
+				// a save that fails keeps the game
+				Harness.Call(Harness.Field(f, "osh"), "save", Path.Combine(file + ".none", "x.s4"));
+				Assert.StartsWith("Can't save", Harness.Messages[0]);
+				Assert.Equal(4, Harness.Moves().Length);
 			});
 		}
 

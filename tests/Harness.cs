@@ -69,7 +69,7 @@ namespace tests {
 		/// <summary>A click on a column of the c4 board.</summary>
 		public static void Drop(int col) {
 			Control gp = albhed.App.AppLogic.GamePanel;
-			int fw = Math.Min(gp.ClientSize.Width / 7, gp.ClientSize.Height / 6);
+			int fw = Math.Min(gp.ClientSize.Width / 7, gp.ClientSize.Height / 7);
 			Click(gp, col * fw + fw / 2, 3 * fw);
 		}
 
@@ -126,12 +126,22 @@ namespace tests {
 
 		static List<Form> answering = new List<Form>();
 		static Exception failure;
+		/// <summary>
+		/// Mono's file dialogs read their folder on a thread of their own, which fails when the
+		/// dialog is gone before it ends: they are answered once they have been open a while.
+		/// </summary>
+		static Dictionary<Form, DateTime> fileDialogs = new Dictionary<Form, DateTime>();
 
 		static void answerDialogs(object sender, EventArgs e) {
 			List<Form> open = new List<Form>();
 			foreach (Form f in Application.OpenForms) open.Add(f);
 			foreach (Form f in open) {
 				if (f == UIApp.MainForm || !f.Visible || !f.Modal || answering.Contains(f)) continue;
+				if (f.GetType().FullName.StartsWith("System.Windows.Forms.CommonDialog")) {
+					if (!fileDialogs.ContainsKey(f)) fileDialogs[f] = DateTime.Now;
+					if (DateTime.Now - fileDialogs[f] < TimeSpan.FromMilliseconds(500)) continue;
+					fileDialogs.Remove(f);
+				}
 				answering.Add(f);
 				FieldInfo text = f.GetType().GetField("msgbox_text", Any);
 				Messages.Add(text != null ? (string)text.GetValue(f) : f.Text);

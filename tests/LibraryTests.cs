@@ -39,6 +39,10 @@ namespace tests {
 		[XmlElement(Type = typeof(Item))]
 		public ArrayList Items = new ArrayList();
 		public Item Single;
+		public long Big;
+		public float Share;
+		public short Small;
+		public decimal Price;
 		[XmlIgnore]
 		public int Ignored;
 		public string Property { get; set; }
@@ -109,6 +113,12 @@ namespace tests {
 				Harness.Answer = f => { text(f, "Town", "Köln"); return Harness.Press(f, 0); };
 				AttributedDialog.executeDialog("both", new object[] { new Person(), a }, new[] { "P", "A" }, main);
 				Assert.Equal("Köln", a.Town);
+				// an object with nothing to show, then two objects on one page
+				Address b = new Address();
+				Harness.Answer = f => { text(f, "Town", "Ulm"); text(f, "Name", "Eve"); return Harness.Press(f, 0); };
+				AttributedDialog.executeDialog("shared", new object[] { new Item(), p, b }, new[] { "I", "S", "S" }, main);
+				Assert.Equal("Eve", p.Name);
+				Assert.Equal("Ulm", b.Town);
 			});
 		}
 
@@ -166,6 +176,10 @@ namespace tests {
 			h.record("d");
 			Assert.False(h.CanMoveForward);
 			Assert.Equal("b", h.moveBack());
+			// recording the state that is shown keeps the way forward
+			h.record("b");
+			Assert.True(h.ForwardCmd.Enabled);
+			Assert.Equal("d", h.moveForward());
 		}
 
 		[Fact]
@@ -186,8 +200,19 @@ namespace tests {
 			r.Single = new Item();
 			r.Ignored = 5;
 			r.Property = "p";
+			r.Big = 1L << 40;
+			r.Share = 0.25f;
+			r.Small = -3;
+			r.Price = 9.95m;
 			StringWriter sw = new StringWriter();
-			new SynovikSerializer().Serialize(sw, r);
+			// numbers are written the same under a German culture
+			System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try {
+				new SynovikSerializer().Serialize(sw, r);
+			} finally {
+				Thread.CurrentThread.CurrentCulture = culture;
+			}
 			Assert.DoesNotContain("Ignored", sw.ToString());
 			Record back = (Record)new SynovikSerializer().Deserialize(new StringReader(sw.ToString()), typeof(Record));
 			Assert.Equal(-7, back.Number);
@@ -203,6 +228,7 @@ namespace tests {
 			Assert.Equal(3, ((Item)back.Items[0]).Count);
 			Assert.NotNull(back.Single);
 			Assert.Equal("p", back.Property);
+			Assert.Equal(new object[] { 1L << 40, 0.25f, (short)-3, 9.95m }, new object[] { back.Big, back.Share, back.Small, back.Price });
 			MemoryStream ms = new MemoryStream();
 			new SynovikSerializer().Serialize(ms, item);
 			ms.Position = 0;
@@ -348,7 +374,10 @@ namespace tests {
 			Assert.Throws<FileNotFoundException>(() => PrivateFont.create(Path.Combine(Harness.Home, "none"), 12, FontStyle.Regular));
 			using (FontEx fe = FontEx.createClearTypeFont("Tahoma", 9)) {
 				Assert.Equal(9, fe.Size);
-				Assert.NotEqual(IntPtr.Zero, (IntPtr)Harness.Field(fe, "handle"));
+				IntPtr handle = (IntPtr)Harness.Field(fe, "handle");
+				Assert.NotEqual(IntPtr.Zero, handle);
+				// the face name goes to the device as UTF-16, after the 28 bytes of fields
+				Assert.Equal("Ta", "" + (char)System.Runtime.InteropServices.Marshal.ReadInt16(handle, 4 + 28) + (char)System.Runtime.InteropServices.Marshal.ReadInt16(handle, 4 + 30));
 			}
 		}
 

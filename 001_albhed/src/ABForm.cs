@@ -91,9 +91,11 @@ namespace albhed
                         // embedded resource in this assembly.
                         ss = GetType().Assembly.GetManifestResourceStream("albhed.res.tbbBack.ico");
                         ii = new Icon(ss); 
+                        ss.Close();
                         CmdItem.add(mM, loc.L.format("Undo§de:Zurück"), new EventHandler(moveBackClick), ii, tbMain);
                         ss = GetType().Assembly.GetManifestResourceStream("albhed.res.tbbForward.ico");
                         ii = new Icon(ss); 
+                        ss.Close();
                         CmdItem.add(mM, loc.L.format("Redo§de:Vorwärts"), new EventHandler(moveForwardClick), ii, tbMain);
                         CmdItem.add(mExtra, "-");
                         CmdItem.add(mExtra, loc.L.format("Settings§de:Einstellungen"), new EventHandler(optionsClick));
@@ -208,6 +210,7 @@ namespace albhed
                                 sw.WriteLine(s); 
                                 sw.Close();
                         }
+                        hasChanged = false;
                 }
                 public bool    HasChanged     { get {return hasChanged;} set {hasChanged = value;} }
                 public void handleNew() 

@@ -214,7 +214,7 @@ namespace alphabeta {
 			}
 			// i points to the cutting move only after a break; the move becomes killer1 and the
 			// old one shifts down.
-			if (v >= beta && i >= 0) {
+			if (v >= beta && i < stackLimit[currentDepth + 1]) {
 				killerTable[currentDepth].killer2 = killerTable[currentDepth].killer1;
 				killerTable[currentDepth].killer1 = moveStack[i].clone();
 			}
@@ -333,6 +333,7 @@ namespace alphabeta {
 							val = -alphaBeta(-beta, -alpha, d - 1, false);
 							moveUndo(i);
 						}
+						if (fAbort) break; // the re-search was cut short
 						kopiere_hvar(i);
 						mr.addBestMove(d, moveStack[i], val, getPVString());
 						if (!fAbort) board.notify(NotificationTypeEnum.NewPV, mr);

@@ -207,10 +207,10 @@ namespace alphabeta {
 				}
 				int win = EParams.WinValue;
 				// Multiplying by SideToMove turns the side-relative score into a first-player
-				// score, so +WinValue means the first player won.
+				// score, so +WinValue or beyond means the first player won.
 				int val = RealBoard.evalPosition(-win, win) * RealBoard.SideToMove;
-				if (val == win) return GameResult.WinFirst;
-				if (val == -win) return GameResult.WinSecond;
+				if (val >= win) return GameResult.WinFirst;
+				if (val <= -win) return GameResult.WinSecond;
 				return GameResult.Draw;
 			}
 		}

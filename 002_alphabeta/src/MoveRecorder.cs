@@ -229,12 +229,13 @@ namespace alphabeta {
 				}
 				// Find best within tolerance
 				RecordedMove rmFirst = (RecordedMove)al[0];
-				// With tolerance 0, only moves tied with the best value qualify.
+				// With tolerance 0, only moves tied with the best value qualify; only moves of the
+				// deepest depth are compared.
 				int minOk = rmFirst.move.wert - tol;
 				int i;
 				for (i = 0; i < al.Count; i++) {
 					RecordedMove rmRm = (RecordedMove)al[i];
-					if (rmRm.move.wert < minOk) break;
+					if (rmRm.move.wert < minOk || rmRm.depth != rmFirst.depth) break;
 				}
 				if (i > 0) {
 					// i counts qualifying moves; a random index among them is picked.

@@ -21,12 +21,12 @@ namespace halma {
 			System.IO.Stream imgStream;
 			for (int i=0;i<2;i++) { 
         		imgStream=System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("halma.res."+i+".bmp");
-        		ballImages[i] = new System.Drawing.Bitmap(imgStream);
+        		ballImagesOrg[i] = new System.Drawing.Bitmap(imgStream);
 			}
 			imgStream=System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("halma.res.bg1.bmp");
-			bgEmpty=new System.Drawing.Bitmap(imgStream);
+			bgEmptyOrg=new System.Drawing.Bitmap(imgStream);
 			imgStream=System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("halma.res.bg2.bmp");
-			bgHouse=new System.Drawing.Bitmap(imgStream);
+			bgHouseOrg=new System.Drawing.Bitmap(imgStream);
 
 			this.Paint+=new System.Windows.Forms.PaintEventHandler(this.GamePanel_Paint);
 			this.MouseDown+=new System.Windows.Forms.MouseEventHandler(this.GamePanel_MouseDown);
@@ -117,7 +117,7 @@ namespace halma {
 							if (val==Board.EmptyValue) {
 								rect=ballRect;
 								// The scaled images are cached at the first size drawn and reused
-								// after that.
+								// until the panel is resized.
 								if (bgEmpty==null) {
 									bgEmpty=resizeImage(bgEmptyOrg,rect.Size);
 								}
@@ -221,6 +221,10 @@ namespace halma {
 		}
 	
 		void GamePanel_Resize(object sender, System.EventArgs e) {
+			// The scaled images are made again from the originals at the next paint.
+			ballImages[0]=null;
+			bgEmpty=null;
+			bgHouse=null;
 		}
 
 		/// <summary>

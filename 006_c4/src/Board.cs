@@ -54,23 +54,18 @@ namespace c4 {
 			}
 			return count;
 		}
+		/// <summary>
+		/// The longest line through (x,y): the runs on both sides of it, with the ball counted once.
+		/// </summary>
 		private int maxConnectCount(int x, int y, int v) {
 			int max = 0;
-			max = Math.Max(max, connectCount(x , y, -1 , -1 , v));
+			max = Math.Max(max, connectCount(x , y, -1 , -1 , v) + connectCount(x , y, 1 , 1 , v) - 1);
 			if (max >= 4) return max;
-			max = Math.Max(max, connectCount(x , y, -1 , 0 , v));
+			max = Math.Max(max, connectCount(x , y, -1 , 0 , v) + connectCount(x , y, 1 , 0 , v) - 1);
 			if (max >= 4) return max;
-			max = Math.Max(max, connectCount(x , y, -1 , 1 , v));
+			max = Math.Max(max, connectCount(x , y, -1 , 1 , v) + connectCount(x , y, 1 , -1 , v) - 1);
 			if (max >= 4) return max;
-			max = Math.Max(max, connectCount(x , y, 0 , -1 , v));
-			if (max >= 4) return max;
-			max = Math.Max(max, connectCount(x , y, 0 , 1 , v));
-			if (max >= 4) return max;
-			max = Math.Max(max, connectCount(x , y, 1 , -1 , v));
-			if (max >= 4) return max;
-			max = Math.Max(max, connectCount(x , y, 1 , 0 , v));
-			if (max >= 4) return max;
-			max = Math.Max(max, connectCount(x , y, 1 , 1 , v));
+			max = Math.Max(max, connectCount(x , y, 0 , -1 , v) + connectCount(x , y, 0 , 1 , v) - 1);
 			if (max >= 4) return max;
 			return max;		
 		}
@@ -161,9 +156,10 @@ namespace c4 {
 					Move m = moves[startIndex + count] as Move;
 					m.x = (short)x;
 					m.y = (short) y;
-					// Run length the new ball would make for the mover; 4 marks a winning move.
+					// Line length the new ball would make for the mover; 4 or more marks a winning
+					// move.
 					m.wert = (short) maxConnectCount(x, y, sideToMove);
-					m.isWinner = m.wert == 4;
+					m.isWinner = m.wert >= 4;
 					count++;
 				}
 			}

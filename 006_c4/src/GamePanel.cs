@@ -35,7 +35,7 @@ namespace c4 {
 				// Square cell size that fits both 7 columns and 7 rows (one cursor row plus 6
 				// board rows); the smaller of the two wins.
 				int w = (ClientSize.Width - 2 * rand) / 7;
-				int h = (ClientSize.Height - 2 * rand) / 6;
+				int h = (ClientSize.Height - 2 * rand) / 7;
 				if (h < w) w = h;
 				return w; 
 			}

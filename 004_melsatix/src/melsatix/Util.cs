@@ -118,9 +118,14 @@ public static string getAssVersion(Assembly ass)
 
 			StreamWriter sw = new StreamWriter ( baseFile + ".txt" ) ;
 
-			synovik . Serialize ( sw , o ) ;
-
-			sw . Close ( ) ;
+			try
+			{
+				synovik . Serialize ( sw , o ) ;
+			}
+			finally
+			{
+				sw . Close ( ) ;
+			}
 		}
 
 		/// <summary>

@@ -30,7 +30,7 @@ internal enum TokenType {
 public class SynovikSerializer {
 	public bool WriteCompressed = false;
 	/// <summary>
-	/// Doubles are written and parsed with the invariant culture so a file written under one locale
+	/// Numbers are written and parsed with the invariant culture so a file written under one locale
 	/// reads back under another.
 	/// </summary>
 	CultureInfo NeutralCulture = new CultureInfo("");
@@ -101,7 +101,7 @@ public class SynovikSerializer {
 			sw.Write(d.ToString(NeutralCulture));
 		}
 		else {
-			sw.Write(Convert.ToString(o));
+			sw.Write(Convert.ToString(o, NeutralCulture));
 		}
 		
 		writeLine(";");
@@ -202,7 +202,7 @@ public class SynovikSerializer {
 			return;
 		}
 		
-		if (t.IsPrimitive) {
+		if (t.IsPrimitive || t == typeof(decimal)) {
 			savePrimitive(o);
 		}
 		else if (t.IsArray) {
@@ -440,6 +440,9 @@ public class SynovikSerializer {
 		if (type.Equals(typeof(double))) {
 			return Convert.ToDouble(str, NeutralCulture);
 		}	
+		if (type.IsPrimitive || type == typeof(decimal)) {
+			return Convert.ChangeType(str, type, NeutralCulture);
+		}
 		if (type == typeof(DateTime)) {
 			try {
 				return DateTime.Parse(str, DateTimeFormatInfo.InvariantInfo);
@@ -477,7 +480,7 @@ public class SynovikSerializer {
 			Type curType = o.GetType();
 			PropertyInfo pi = curType.GetProperty(name);
 			if (pi != null && pi.CanWrite) {
-				val = readMember(pi.PropertyType);
+				val = readMember(pi.PropertyType, pi);
 				// A null result for a primitive member writes back the current value, since
 				// SetValue would reject null for it.
 				if (val == null && pi.PropertyType.IsPrimitive) {
@@ -491,7 +494,7 @@ public class SynovikSerializer {
 			
 			FieldInfo fi = curType.GetField(name);
 			if (fi != null) {
-				val = readMember(fi.FieldType);
+				val = readMember(fi.FieldType, fi);
 				if (val == null && fi.FieldType.IsPrimitive) {
 					val = fi.GetValue(o);
 				}
@@ -502,7 +505,7 @@ public class SynovikSerializer {
 		}
 		
 		// An unknown name, or a null target, still consumes its value so parsing stays in step.
-		val = readMember(null);
+		val = readMember(null, null);
 		semiAdvance();
 	}
 	
@@ -518,7 +521,7 @@ public class SynovikSerializer {
 		ArrayList coll = new ArrayList();
 		
 		while (curTok.tt != TokenType.ArrayEnd && curTok.tt != TokenType.Eof) {
-			coll.Add( readMember(elemType) );
+			coll.Add( readMember(elemType, null) );
 			semiAdvance();
 		}
 		
@@ -560,13 +563,15 @@ public class SynovikSerializer {
 		return t;
 	}
 	
-	object readMember(Type baseType)
+	object readMember(Type baseType, MemberInfo mi)
 	{	
 		object o = null;
 		
 		Type type = null;
 		
 		// An optional [TypeName] hint comes before a value; for arrays it names the element type.
+		// Only the element type that the member declares with XmlElement, as saveCollection writes
+		// it, is looked up; under any other hint the values are read as if there were none.
 		if (curTok.tt == TokenType.TypeStart) {
 			advance();
 			if (curTok.tt != TokenType.IdentString)
@@ -576,7 +581,9 @@ public class SynovikSerializer {
 			if (curTok.tt != TokenType.TypeEnd) 
 				ex("] expected");
 				
-			type = findType(typeName);
+			XmlElementAttribute ele = mi == null ? null : Attribute.GetCustomAttribute(mi, typeof(XmlElementAttribute)) as XmlElementAttribute;
+			if (ele != null && ele.Type != null && ele.Type.FullName == typeName)
+				type = findType(typeName);
 			advance();
 		}		
 
@@ -643,7 +650,7 @@ public class SynovikSerializer {
 		assemblies = new Hashtable();
 		
 		advance();
-		object o = readMember(type);
+		object o = readMember(type, null);
 		
 		tr = null;
 		assemblies = null;

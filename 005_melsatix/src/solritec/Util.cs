@@ -249,7 +249,7 @@ namespace solritec {
 
 				// Numeric strings compare as integers so "10" sorts after "9"; if either fails to
 				// parse, ordinal string order is used.
-				return ix - iy;
+				return ix.CompareTo(iy);
 			} catch(Exception) {}
 
 			return str1.CompareTo(str2);

@@ -62,6 +62,10 @@ namespace melsatix.ce
 		/// A nonzero return means success. CeUtil callers pass null for the startup-info array.
 		/// </summary>
 		[DllImport("CoreDll.DLL", SetLastError=true)] internal static extern int CreateProcess( string imageName, string cmdLine, IntPtr lpProcessAttributes,IntPtr lpThreadAttributes,Int32 boolInheritHandles,Int32 dwCreationFlags,IntPtr lpEnvironment,IntPtr lpszCurrentDir,byte[] si, ref PROCESS_INFORMATION pi);
+		/// <summary>
+		/// Closes the process and thread handles that CreateProcess hands back.
+		/// </summary>
+		[DllImport("Coredll")]     internal static extern bool CloseHandle(int hObject);
 		[DllImport("coredll.dll")] public static extern int GetModuleFileName(int hModule,byte[] lpFilename,int nSize);
 		[DllImport("CoreDll.dll")] internal static extern int GetLastError();
 		/// <summary>
@@ -75,6 +79,7 @@ namespace melsatix.ce
 		[DllImport("Coredll")]     public static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
 		[DllImport("Coredll")]     public static extern int GetDeviceCaps(IntPtr hdc, int nIndex);
 		[DllImport("Commdlg")]     internal static extern bool ChooseColor(ref CHOOSECOLOR lpcc);
+		[DllImport("Coredll")] internal static extern int  RegCloseKey(uint hKey);
 		[DllImport("Coredll")] internal static extern int  RegCreateKeyEx(uint hKey,string lpSubKey,uint Reserved,string lpClass,uint dwOptions,int samDesired,IntPtr lpSecurityAttributes,ref uint phkResult,ref uint lpdwDisposition);
 		/// <summary>
 		/// lpcbData is in bytes in both directions: the buffer capacity on entry and the written

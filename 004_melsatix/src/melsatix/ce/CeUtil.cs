@@ -131,7 +131,11 @@ namespace melsatix.ce
 				{
 					PROCESS_INFORMATION mAyPI=new PROCESS_INFORMATION();
 					byte[] si=new byte[128];
-					CeAPI.CreateProcess("\\Windows\\CreateAssetFile.exe",null,IntPtr.Zero,IntPtr.Zero,0,0,IntPtr.Zero,IntPtr.Zero,null,ref mAyPI);
+					if (CeAPI.CreateProcess("\\Windows\\CreateAssetFile.exe",null,IntPtr.Zero,IntPtr.Zero,0,0,IntPtr.Zero,IntPtr.Zero,null,ref mAyPI)!=0)
+					{
+						CeAPI.CloseHandle(mAyPI.hProcess);
+						CeAPI.CloseHandle(mAyPI.hThread);
+					}
 				}
 				f=new FileStream("\\Windows\\cpqAssetData.dat",FileMode.Open);
 				byte[] barr=new byte[5216];
@@ -186,6 +190,7 @@ namespace melsatix.ce
 					char[] buf=new char[dwcbData/2];    
 
 					nRet = CeAPI.RegQueryValueEx(hKey, "Owner", 0, ref dwType, buf, ref dwcbData);
+					CeAPI.RegCloseKey(hKey);
 					if (nRet != 0)
 					{
 						return "Unknown Owner";
@@ -323,6 +328,11 @@ namespace melsatix.ce
 			byte[] si=new byte[128]; 
 			// Success is a nonzero return. The started process is not waited for.
 			int i=CeAPI.CreateProcess(exe,args,IntPtr.Zero,IntPtr.Zero,0,0,IntPtr.Zero,IntPtr.Zero,null,ref mAyPI);
+			if (i!=0)
+			{
+				CeAPI.CloseHandle(mAyPI.hProcess);
+				CeAPI.CloseHandle(mAyPI.hThread);
+			}
 			return (i!=0);
 		}
 	}

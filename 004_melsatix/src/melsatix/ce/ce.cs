@@ -43,8 +43,8 @@ namespace melsatix.ce {
 	
 	[StructLayout(LayoutKind.Sequential)]
 		internal struct PROCESS_INFORMATION {
-		int hProcess;
-		int hThread;
+		internal int hProcess;
+		internal int hThread;
 		uint dwProcessId;
 		uint dwThreadId;
 		

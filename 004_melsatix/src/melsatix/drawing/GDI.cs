@@ -111,7 +111,7 @@ namespace melsatix.drawing
 		public static FontEx createClearTypeFont(string faceName, float height)
 		{
 			// A zeroed buffer that stands in for the LOGFONT structure. Fields that are not
-			// written stay 0, and the face name ends with a zero byte.
+			// written stay 0, and the face name ends with a zero character.
 			byte[] buffer = new byte[200];
 			MemoryStream ms = new MemoryStream(buffer, true);
 			BinaryWriter bw = new BinaryWriter(ms, Encoding.Default);
@@ -128,19 +128,20 @@ namespace melsatix.drawing
 			// lfHeight is the first field, at offset 0.
 			bw.Write((int)emHeight); 
 
-			bw.Seek(23, SeekOrigin.Begin);
+			bw.Seek(24, SeekOrigin.Begin);
 			bw.Write((byte)1); // lfOutPrecision // TrueType only!
 			bw.Seek(27, SeekOrigin.Begin);
 			// Offset 27 is lfPitchAndFamily, after five 4-byte ints (20 bytes) and seven byte
 			// fields.
 			bw.Write((byte)16); // lfPitchAndFamily
-			// The face name starts at offset 28, one byte per character.
+			// The face name starts at offset 28, two bytes per character, as the device's LOGFONT
+			// is the Unicode one.
 			bw.Seek(28, SeekOrigin.Begin);
-			// At most 31 characters are written, so the last byte of a 32-byte face name stays
-			// zero as its terminator.
+			// At most 31 characters are written, so the last character of a 32-character face name
+			// stays zero as its terminator.
 			int end = Math.Min(faceName.Length, 31);
 			for (int i=0; i < end; i++) {
-				bw.Write((byte)faceName[i]);
+				bw.Write((short)faceName[i]);
 			}
 			bw.Flush();
 

@@ -11,6 +11,7 @@ namespace melsatix.drawing
 	public class OffscreenGraphics
 	{
 		Bitmap bm;
+		Graphics bmGraphics;
 		Rect clip;
 		Graphics extGraphics;
 
@@ -22,10 +23,12 @@ namespace melsatix.drawing
 			// The bitmap only grows. It is reallocated only when the parent has become larger than
 			// the bitmap.
 			if (bm==null || bm.Width < parent.Width || bm.Height < parent.Height) {
+				if (bm != null) {
+					bmGraphics.Dispose();
+					bm.Dispose();
+				}
 				bm = new Bitmap(parent.Width, parent.Height);
-				if (gr != null)
-					gr.Dispose();
-				gr = Graphics.FromImage(bm);
+				bmGraphics = Graphics.FromImage(bm);
 			}
 		}
 	

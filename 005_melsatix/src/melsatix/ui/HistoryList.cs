@@ -147,8 +147,9 @@ namespace melsatix.ui
         public object moveBack()
         {
             // No bounds check, so callers must check CanMoveBack first; the entry before the
-            // current one is returned.
+            // current one is returned and becomes the last object shown.
             pos--;
+            lastObject = alData[pos-1];
             OnStateChanged((Object)(alData[pos-1]));
             return alData[pos-1];
         }
@@ -156,6 +157,7 @@ namespace melsatix.ui
         {
             Object o = alData[pos];
             pos++;
+            lastObject = o;
             OnStateChanged(o);
             return o;
         }
@@ -176,9 +178,12 @@ namespace melsatix.ui
 
         protected void OnStateChanged(Object state)
         {
-            // With no listener the buttons are not updated after a move.
+            // The buttons are updated after a move, with or without a listener.
             if (StateChanged == null)
+            {
+                setHistButtons();
                 return;
+            }
             StateChangedEventArgs e = new StateChangedEventArgs();
             e.State = state;
             StateChanged(this, e);

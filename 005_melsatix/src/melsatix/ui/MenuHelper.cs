@@ -74,7 +74,7 @@ namespace melsatix.ui {
 			if(bar==null)
 				return;
 			tb=new ToolBarButton();
-			TooltipText=null;
+			tb.ToolTipText=TooltipText;
 			ImageList imageList=bar.ImageList;
 			if(imageList==null) {
 				imageList=new ImageList();
@@ -171,7 +171,7 @@ namespace melsatix.ui {
 		}
 
 		public bool RadioCheck {
-			get { return tb.Style==ToolBarButtonStyle.ToggleButton; }
+			get { return tb!=null && tb.Style==ToolBarButtonStyle.ToggleButton; }
 			set { if(tb==null) return;
 				  tb.Style=value?ToolBarButtonStyle.ToggleButton:ToolBarButtonStyle.PushButton;
 			}

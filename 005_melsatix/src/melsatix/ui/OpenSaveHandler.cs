@@ -128,7 +128,6 @@ namespace melsatix.ui {
 				setRecent(name,false);
 			} catch(Exception ex) {
 				MessageBox.Show(L.format("Can't save <{0}>\nReason: {1}§de:Kann <{0}> nicht speicherb\nUrsache: {1}",name, ex.Message));
-				CallBack.handleNew();
 			}
 		}
 		public void saveOrSaveAs() {

@@ -464,8 +464,9 @@ namespace melsatix.ui
                 totalWidth += ce.prefWidth + Border;
             }
             // Borders are counted in the total but are not scaled; preferred widths 100 and 100
-            // with border 4 make 212, so a width of 106 gives 0.5 and each control gets 50.
-            double scale = ((double)rect.Width) / ((double)totalWidth);
+            // with border 4 make 212, so a width of 112 gives 0.5 and each control gets 50.
+            int borders = Border * (entries.Length + 1);
+            double scale = ((double)(rect.Width - borders)) / ((double)(totalWidth - borders));
             int j;
             ControlEntry k;
             for (j=0; j<entries.Length; j++)

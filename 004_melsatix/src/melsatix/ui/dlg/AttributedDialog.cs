@@ -21,6 +21,10 @@ namespace melsatix.ui.dlg
 		static Hashtable htTypes2Dialogs = new Hashtable();
 		internal bool fIgnoreValidate = false;
 		internal bool hasInvalidControl = false;
+		/// <summary>
+		/// Index of the object that prepare is describing, in the array given to executeDialog.
+		/// </summary>
+		int objIndex = 0;
 
 
 		/// <summary>
@@ -95,6 +99,7 @@ namespace melsatix.ui.dlg
 						ctl.member = mi;
 						ctl.layout = l2da;
 						ctl.dialog = this;
+						ctl.objIndex = objIndex;
 						page.controls.Add(ctl);
 					}
 				}
@@ -114,27 +119,19 @@ namespace melsatix.ui.dlg
 		
 		void setControlValues(object o)
 		{
-			object obj = o;
-			// When an array is passed, page i is bound to element i. The array order must
-			// therefore match the page order.
+			// When an array is passed, each control is bound to the element it was prepared from,
+			// so pages may be shared or missing.
 			for (int i=0; i < alPages.Count; i++) {
 				DialogPage editPage = alPages[i] as DialogPage;
-				if (o is object[]) {
-					obj = (o as object[])[i];
-				}
-				editPage.setControlValues(obj);
+				editPage.setControlValues(o);
 			}
 		}
 
 		void getControlValues(object o)
 		{
-			object obj = o;
 			for (int i=0; i < alPages.Count; i++) {
 				DialogPage editPage = alPages[i] as DialogPage;
-				if (o is object[]) {
-					obj = (o as object[])[i];
-				}
-				editPage.getControlValues(obj);
+				editPage.getControlValues(o);
 			}
 		}
 
@@ -174,6 +171,7 @@ namespace melsatix.ui.dlg
 				for (int i = 0; i < al.Length; i++) {
 					// pageNames must have the same length as al. Objects with the same page name
 					// share a single page.
+					ed.objIndex = i;
 					ed.prepare(al[i].GetType(), pageNames[i]);
 				}
 				htTypes2Dialogs[dlgName] = ed;

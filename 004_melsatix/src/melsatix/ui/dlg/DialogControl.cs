@@ -22,6 +22,10 @@ namespace melsatix.ui.dlg
 		internal AttributedDialog dialog;
 		internal DLayoutAttribute layout;
 		internal MemberInfo member;
+		/// <summary>
+		/// Which object of an array given to executeDialog holds the member.
+		/// </summary>
+		internal int objIndex;
 		internal Control ctl;
 		internal Control labelCtl;
 		internal int width;

@@ -44,7 +44,7 @@ namespace melsatix.ui.dlg
 				maxX = Math.Max(maxX, editCtl.width);
 			}
 			maxY = y;
-			maxX = 240;
+			maxX = Math.Max(maxX, 240);
 			mainControl.Size = new Size(maxX, maxY);
 			ctl.Controls.Add(mainControl);
 		}
@@ -53,14 +53,14 @@ namespace melsatix.ui.dlg
 		internal void setControlValues(object obj)
 		{
 			foreach(DialogControl editCtl in controls) {
-				editCtl.setControlValue(obj);
+				editCtl.setControlValue(obj is object[] ? (obj as object[])[editCtl.objIndex] : obj);
 			}
 		}
 
 		internal void getControlValues(object obj)
 		{
 			foreach(DialogControl editCtl in controls) {
-				editCtl.getControlValue(obj);
+				editCtl.getControlValue(obj is object[] ? (obj as object[])[editCtl.objIndex] : obj);
 			}
 		}
 

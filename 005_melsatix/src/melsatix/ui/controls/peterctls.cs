@@ -58,11 +58,11 @@ namespace melsatix.ui.controls {
  
 		/// <summary>
 		/// Samples the top-left pixel as the color to treat as transparent; the temporary Bitmap
-		/// copy is made on each call.
+		/// copy is made on each call and disposed again.
 		/// </summary>
 		private Color BackgroundImageColor(Image image) {
-			Bitmap bmptemp  = new Bitmap(image); 
-			return bmptemp.GetPixel(0, 0);
+			using (Bitmap bmptemp  = new Bitmap(image)) 
+				return bmptemp.GetPixel(0, 0);
 		}
 
 		protected override void OnPaintBackground( PaintEventArgs e )
@@ -74,9 +74,10 @@ namespace melsatix.ui.controls {
 		protected override void OnPaint( PaintEventArgs e ) {
 
 			// Create Bitmap for first time this function call
-			if ( m_bmpOffscreen == null ) {
-				// The offscreen bitmap is sized once from the first paint's client size and is not
-				// resized if the control later grows.
+			if ( m_bmpOffscreen == null || m_bmpOffscreen.Size != ClientSize ) {
+				// The offscreen bitmap is made again whenever the client size has changed.
+				if ( m_bmpOffscreen != null )
+					m_bmpOffscreen.Dispose();
 				m_bmpOffscreen = new Bitmap(ClientSize.Width, ClientSize.Height);
 			}
 
@@ -86,10 +87,11 @@ namespace melsatix.ui.controls {
 		
 			// Create brushes
 			//
+			Brush br;
 			if ( !bPushed) {
-				new SolidBrush(BackColor);
+				br = new SolidBrush(BackColor);
 			} else {
-				new SolidBrush(Color.Black);
+				br = new SolidBrush(Color.Black);
 			}
 
 			// Clear Surface
@@ -118,6 +120,7 @@ namespace melsatix.ui.controls {
 				//
 				gfxObj.DrawImage( image, drawRect, 0, 0,
 					image.Width, image.Height, GraphicsUnit.Pixel, imgAttr);
+				imgAttr.Dispose();
 			}
 	  
 			// Draw border
@@ -135,6 +138,7 @@ namespace melsatix.ui.controls {
 
 			// Destroy Surface
 			gfxObj.Dispose();
+			br.Dispose();
 
 			base.OnPaint( e );
 		}
