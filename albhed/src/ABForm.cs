@@ -160,11 +160,11 @@ namespace albhed
                         Controls.Add(labInfo);
 
                         Menu = mainMenu;
-                        Paint += new System.Windows.Forms.PaintEventHandler (this.C4Form_Paint);
+                        Paint += new System.Windows.Forms.PaintEventHandler (this.ABForm_Paint);
                 }
                 #endregion
 
-                private void C4Form_Paint(object sender, System.Windows.Forms.PaintEventArgs e) {
+                private void ABForm_Paint(object sender, System.Windows.Forms.PaintEventArgs e) {
                         // Ensures the first game is started once, on the first paint rather than
                         // in the constructor.
                         if(fFirst == false) return; 

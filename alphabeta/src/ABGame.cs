@@ -181,8 +181,8 @@ namespace alphabeta {
 		public bool checkAndMakeMove(Move move) {
 			if (HasEnded) return false;
 			// Legality is checked by Equals against the full generated list for the real board.
-			int nenne = RealBoard.generateMoves(ref moveList, 0, true);
-			for (int i = 0; i < nenne; i++) {
+			int moveCount = RealBoard.generateMoves(ref moveList, 0, true);
+			for (int i = 0; i < moveCount; i++) {
 				if (!move.Equals(moveList[i])) continue;
 				makeMove(move);
 				return true;

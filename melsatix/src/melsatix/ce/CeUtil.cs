@@ -129,12 +129,11 @@ namespace melsatix.ce
 				// not wait, so the open below may still throw and the method then returns null.
 				if (!File.Exists("\\Windows\\cpqAssetData.dat"))
 				{
-					PROCESS_INFORMATION mAyPI=new PROCESS_INFORMATION();
-					byte[] si=new byte[128];
-					if (CeAPI.CreateProcess("\\Windows\\CreateAssetFile.exe",null,IntPtr.Zero,IntPtr.Zero,0,0,IntPtr.Zero,IntPtr.Zero,null,ref mAyPI)!=0)
+					PROCESS_INFORMATION pi=new PROCESS_INFORMATION();
+					if (CeAPI.CreateProcess("\\Windows\\CreateAssetFile.exe",null,IntPtr.Zero,IntPtr.Zero,0,0,IntPtr.Zero,IntPtr.Zero,null,ref pi)!=0)
 					{
-						CeAPI.CloseHandle(mAyPI.hProcess);
-						CeAPI.CloseHandle(mAyPI.hThread);
+						CeAPI.CloseHandle(pi.hProcess);
+						CeAPI.CloseHandle(pi.hThread);
 					}
 				}
 				f=new FileStream("\\Windows\\cpqAssetData.dat",FileMode.Open);
@@ -252,7 +251,7 @@ namespace melsatix.ce
 		/// <param name="diff"></param>
 		/// <param name="rand"></param>
 		/// <returns></returns>
-		private static int tt(int val,int diff,Random rand)
+		private static int varyComponent(int val,int diff,Random rand)
 		{
 			int a,b;
 			int ret;
@@ -280,9 +279,9 @@ namespace melsatix.ce
 		private static int randomRGB(int val,int diff,Random rand)
 		{
 			int ret;
-			ret=(tt((val>>0) & 0xff,diff,rand)<<0) |
-				(tt((val>>8) & 0xff,diff,rand)<<8) |
-				(tt((val>>16) &0xff,diff,rand)<<16);
+			ret=(varyComponent((val>>0) & 0xff,diff,rand)<<0) |
+				(varyComponent((val>>8) & 0xff,diff,rand)<<8) |
+				(varyComponent((val>>16) &0xff,diff,rand)<<16);
 			return ret;
 		}
 
@@ -324,14 +323,13 @@ namespace melsatix.ce
 		/// <returns></returns>
 		public static bool processExecute(string exe, string args) 
 		{
-			PROCESS_INFORMATION mAyPI=new PROCESS_INFORMATION();
-			byte[] si=new byte[128]; 
+			PROCESS_INFORMATION pi=new PROCESS_INFORMATION();
 			// Success is a nonzero return. The started process is not waited for.
-			int i=CeAPI.CreateProcess(exe,args,IntPtr.Zero,IntPtr.Zero,0,0,IntPtr.Zero,IntPtr.Zero,null,ref mAyPI);
+			int i=CeAPI.CreateProcess(exe,args,IntPtr.Zero,IntPtr.Zero,0,0,IntPtr.Zero,IntPtr.Zero,null,ref pi);
 			if (i!=0)
 			{
-				CeAPI.CloseHandle(mAyPI.hProcess);
-				CeAPI.CloseHandle(mAyPI.hThread);
+				CeAPI.CloseHandle(pi.hProcess);
+				CeAPI.CloseHandle(pi.hThread);
 			}
 			return (i!=0);
 		}

@@ -50,10 +50,10 @@ namespace melsatix.drawing
 				// The ring size as a percentage of the image, from 100 at the outside down to 0 in
 				// the middle.
 				int p = i*100/max; // %
-				int r = lin(c0.G, c1.G, p);
-				int g = lin(c0.R, c1.R, p);
+				int r = lin(c0.R, c1.R, p);
+				int g = lin(c0.G, c1.G, p);
 				int b = lin(c0.B, c1.B, p);
-				Color c = Color.FromArgb(g,r,b);
+				Color c = Color.FromArgb(r,g,b);
 				brush = new SolidBrush(c);
 				// Keeps each ellipse centred: at p = 50 on a 100-pixel image, the offset is 25 and
 				// the size is 50.
@@ -125,7 +125,7 @@ namespace melsatix.drawing
 			// uses c0, so the loop stops at the first ring where perc is 0.
 			double startPerc = 0.5;
 			for (int i=max; i >= 0; i--) {
-				double p = (double) i/(double)max;
+				double p = (double) i/max;
 				if (p <= startPerc) {
 					p = 0.0;
 				} else {
@@ -134,13 +134,13 @@ namespace melsatix.drawing
 				// The outer edge, where i = max, gives 100 and the half-radius gives 0. At i/max =
 				// 0.75, perc is 50.
 				int perc = (int)(p*100); // %
-				int r = lin(c0.G, c1.G, perc);
-				int g = lin(c0.R, c1.R, perc);
+				int r = lin(c0.R, c1.R, perc);
+				int g = lin(c0.G, c1.G, perc);
 				int b = lin(c0.B, c1.B, perc);
-				Color c = Color.FromArgb(g,r,b);
-				int a = sz.Width*i/max, zw = sz.Height*i/max;
+				Color c = Color.FromArgb(r,g,b);
+				int w = sz.Width*i/max, h = sz.Height*i/max;
 				Brush brush = new SolidBrush(c);
-				gr.FillEllipse(brush, (sz.Width-a)/2, (sz.Height-zw)/2,  a,  zw);
+				gr.FillEllipse(brush, (sz.Width-w)/2, (sz.Height-h)/2,  w,  h);
 				brush.Dispose();
 				if (perc == 0)
 					break;

@@ -7,7 +7,7 @@ using Form=System.Windows.Forms.Form;
 
 using loc;
 
-using pic=melsatix.ce;
+using melsatix.ce;
 
 namespace melsatix.ui {
 	public class UIAppBase {
@@ -26,7 +26,7 @@ namespace melsatix.ui {
 			}
 		}
 		public static bool shellOpen(string str) {
-			return pic.CeUtil.processExecute("iexplore.exe",str);
+			return CeUtil.processExecute("iexplore.exe",str);
 		}
 		
 		/// <summary>
@@ -58,7 +58,7 @@ namespace melsatix.ui {
 		}
 		public static string AppFileName {
 			get {
-				string r=pic.CeUtil.getModuleFileName(0);
+				string r=CeUtil.getModuleFileName(0);
 				return r;
 			}
 		}

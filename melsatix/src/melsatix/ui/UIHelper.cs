@@ -466,25 +466,23 @@ namespace melsatix.ui
             // Borders are counted in the total but are not scaled; preferred widths 100 and 100
             // with border 4 make 212, so a width of 112 gives 0.5 and each control gets 50.
             int borders = Border * (entries.Length + 1);
-            double scale = ((double)(rect.Width - borders)) / ((double)(totalWidth - borders));
-            int j;
-            ControlEntry k;
-            for (j=0; j<entries.Length; j++)
+            double scale = (double)(rect.Width - borders) / (totalWidth - borders);
+            for (i=0; i<entries.Length; i++)
             {
-                k = entries[j];
+                ce = entries[i];
                 // minWidth is not taken into account here.
-                k.calcWidth = (int)(k.prefWidth*scale);
+                ce.calcWidth = (int)(ce.prefWidth*scale);
             }
 
             int height = rect.Height;
             totalWidth = Border;
-            for (int i2=0; i2<entries.Length; i2++)
+            for (i=0; i<entries.Length; i++)
             {
-                ControlEntry ce2 = entries[i2];
-                ce2.ctl.Location = new Drawing.Point(totalWidth,rect.Top);
-                totalWidth += Border + ce2.calcWidth;
+                ce = entries[i];
+                ce.ctl.Location = new Drawing.Point(totalWidth,rect.Top);
+                totalWidth += Border + ce.calcWidth;
                 // Controls take rect.Height, not their own height.
-                ce2.ctl.Size = new Drawing.Size(ce2.calcWidth, height);
+                ce.ctl.Size = new Drawing.Size(ce.calcWidth, height);
             }
 
 

@@ -28,34 +28,34 @@ namespace solritec.ui {
 		public delegate void WindowStateDelegate(object sender, object key);
 
 		private WindowStateDelegate 
-			g;
+			loadStateHandlers;
 
 		public event WindowStateDelegate LoadStateEvent {
 
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add {
-				g += value;
+				loadStateHandlers += value;
 			}
 
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove {
-				g -= value;
+				loadStateHandlers -= value;
 			}
 		}
 
 		private WindowStateDelegate 
-			h;
+			saveStateHandlers;
 
 		public event WindowStateDelegate SaveStateEvent {
 
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add {
-				h += value;
+				saveStateHandlers += value;
 			}
 
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove {
-				h -= value;
+				saveStateHandlers -= value;
 			}
 		}
 		
@@ -117,8 +117,8 @@ namespace solritec.ui {
 		private void OnClosing(object sender, CancelEventArgs e) {
 			if ( !isLoaded ) return;
 
-			if ( h != null ) {
-				h(this, null);
+			if ( saveStateHandlers != null ) {
+				saveStateHandlers(this, null);
 			}
 
 			// Cleared so later resize events during teardown no longer touch the saved state.
@@ -145,8 +145,8 @@ namespace solritec.ui {
 			// maximizing.
 			form.WindowState				= ws.WindowState;
 
-			if ( g != null ) {
-				g(this, null);
+			if ( loadStateHandlers != null ) {
+				loadStateHandlers(this, null);
 			}
 			isLoaded = true;
 		}

@@ -89,15 +89,15 @@ namespace melsatix.ui.dlg
 			MemberInfo[] mis = type.GetMembers();
 			foreach(MemberInfo mi in mis) {
 				if (mi is FieldInfo || mi is PropertyInfo) {
-					DLayoutAttribute l2da = System.Attribute.GetCustomAttribute(mi, typeof(DLayoutAttribute)) as DLayoutAttribute;
-					if (l2da!=null) {
+					DLayoutAttribute layout = System.Attribute.GetCustomAttribute(mi, typeof(DLayoutAttribute)) as DLayoutAttribute;
+					if (layout!=null) {
 						if (pageName==null) {
 							pageName = "_Default_";
 						}
 						DialogPage page = findPage(pageName);
 						DialogControl ctl = new DialogControl();
 						ctl.member = mi;
-						ctl.layout = l2da;
+						ctl.layout = layout;
 						ctl.dialog = this;
 						ctl.objIndex = objIndex;
 						page.controls.Add(ctl);

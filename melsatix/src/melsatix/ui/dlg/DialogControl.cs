@@ -111,9 +111,9 @@ namespace melsatix.ui.dlg
 			// The integer parse check is added first. A range check that follows it can then
 			// assume the text converts to an int.
 			addValidator(new IntStringValidator());
-			DIntValueRangeAttribute dR2DR = System.Attribute.GetCustomAttribute(member, typeof(DIntValueRangeAttribute)) as DIntValueRangeAttribute;
-			if (dR2DR!=null) {
-				addValidator(dR2DR);
+			DIntValueRangeAttribute range = System.Attribute.GetCustomAttribute(member, typeof(DIntValueRangeAttribute)) as DIntValueRangeAttribute;
+			if (range!=null) {
+				addValidator(range);
 			}
 		}
 
