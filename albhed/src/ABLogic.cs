@@ -38,11 +38,10 @@ namespace albhed {
                 public static Type OptionFormType = typeof(SettingsDlg); 
                 public static void newGameClick(object sender, EventArgs e) 
                 {
-                        string rs = null;
                         // Depth is copied from the options before init so that a new game starts
                         // at the current level.
                         Game.Depth = Options.Depth; 
-                        Game.init(rs);
+                        Game.init(null);
                         // Form is null while no main form exists; in that case only the game is
                         // reset.
                         if(Form != null) 

@@ -180,7 +180,7 @@ namespace alphabeta {
 				}
 				for (int j = 0; j < rm.Length; j++) {
 					if (rm[j].move.wert == -eng.eParams.WinValue) break;
-					rm[j].depth = (byte)i;
+					rm[j].depth = i;
 					// Find already existing entry for this move at a lower depth
 					int k = 0;
 					for (; k < rtv.Count; k++) {
@@ -234,8 +234,8 @@ namespace alphabeta {
 				int minOk = rmFirst.move.wert - tol;
 				int i;
 				for (i = 0; i < al.Count; i++) {
-					RecordedMove rmRm = (RecordedMove)al[i];
-					if (rmRm.move.wert < minOk || rmRm.depth != rmFirst.depth) break;
+					RecordedMove rmCandidate = (RecordedMove)al[i];
+					if (rmCandidate.move.wert < minOk || rmCandidate.depth != rmFirst.depth) break;
 				}
 				if (i > 0) {
 					// i counts qualifying moves; a random index among them is picked.

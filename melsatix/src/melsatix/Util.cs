@@ -171,15 +171,12 @@ public static string getAssVersion(Assembly ass)
 		{
 			if ( ! type . IsEnum )
 				throw new ArgumentException ( ) ;
-			MemberInfo [ ] mis = type . GetFields ( ) ;
-			object res = Activator . CreateInstance ( type ) ;
+			FieldInfo [ ] mis = type . GetFields ( ) ;
 			for ( int i = 0 ; i < mis . Length ; i++ )
 			{
 				if ( mis [ i ] . Name == val )
 				{
-					FieldInfo fi = mis [ i ] as FieldInfo ;
-					object gv = fi.GetValue(null);
-					return gv ;
+					return mis [ i ] . GetValue ( null ) ;
 				}
 			}
 			return Activator . CreateInstance ( type ) ;

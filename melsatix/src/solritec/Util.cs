@@ -33,7 +33,6 @@ namespace solritec {
 			try {
 				object clobj = Util.createObject(name);
 				if ( clobj == null) {
-					string.Format("Can't create class '{0}'", name);
 					return new ApplicationException(string.Format("Can't create class '{0}'", name));
 				}
 				System.Reflection.MethodInfo miStart = clobj.GetType().GetMethod("main");
@@ -57,7 +56,7 @@ namespace solritec {
 			int len = str.Length;
 			MemoryStream stm = new MemoryStream(len);
 			for (int k = 0; k < len; k++) {
-				int ch = (int) str[k];
+				int ch = str[k];
 				// Char 0xFF itself also uses the three-byte escape, so a lone 0xFF byte always
 				// begins an escape.
 				if (ch < 0xff) {
@@ -100,8 +99,7 @@ namespace solritec {
 		// neutralformat
 		//
 		public static string neutralFormat(string o, params object[] p) {
-			string s = (string) o;
-			return string.Format(NeutralCulture, s, p);
+			return string.Format(NeutralCulture, o, p);
 		}
 		
 		// getAssVersion

@@ -150,7 +150,7 @@ namespace melsatix.ui
             // current one is returned and becomes the last object shown.
             pos--;
             lastObject = alData[pos-1];
-            OnStateChanged((Object)(alData[pos-1]));
+            OnStateChanged(alData[pos-1]);
             return alData[pos-1];
         }
         public object moveForward()
