@@ -34,8 +34,8 @@ namespace c4 {
 			get {
 				// Square cell size that fits both 7 columns and 7 rows (one cursor row plus 6
 				// board rows); the smaller of the two wins.
-				int w = (ClientSize.Width - 2 * rand) / 7;
-				int h = (ClientSize.Height - 2 * rand) / 7;
+				int w = (ClientSize.Width - 2 * rand) / Board.Width;
+				int h = (ClientSize.Height - 2 * rand) / (Board.Height + 1);
 				if (h < w) w = h;
 				return w; 
 			}
@@ -54,7 +54,7 @@ namespace c4 {
 			
 			Brush bckgrndBrush = new SolidBrush(BackColor);
 			
-			for(int i = 0; i < 7; i++) {
+			for(int i = 0; i < Board.Width; i++) {
 				Rectangle r = new Rectangle(rand + i * w, 0, w + 1, w);
 
 				e.Graphics.FillRectangle(bckgrndBrush, r);	
@@ -68,7 +68,7 @@ namespace c4 {
 					melsatix.drawing.GraphicsHelper.drawImageTransparent(e.Graphics, ballImages[1], Color.White, r);
 
 				if (!fDrawOnlyTop) {			
-					for(int j = 0; j < 6; j++) {
+					for(int j = 0; j < Board.Height; j++) {
 						r = new Rectangle(rand + i * w, (j + 1) * w, w, w);
 					
 						int wert = board.board[i, j];
@@ -133,7 +133,7 @@ namespace c4 {
 			// Clicks past the seventh column, or in the left margin, give x outside 0..6 and are
 			// dropped.
 			int x = (e.X - rand) / FieldWidth;
-			if (x < 0 || x >= 7) return;
+			if (x < 0 || x >= Board.Width) return;
 
 			makeMove(x);
 		}
@@ -154,14 +154,14 @@ namespace c4 {
 			if (e.KeyCode == Keys.Right) {
 				// Cursor wraps around: 6 goes to 0 and 0 goes to 6.
 				cursorCol++;
-				if (cursorCol >= 7) 
+				if (cursorCol >= Board.Width) 
 					cursorCol = 0;
 				invalidateOnlyTop();
 			}
 			if (e.KeyCode == Keys.Left) {
 				cursorCol--;
 				if (cursorCol < 0) 
-					cursorCol = 6;
+					cursorCol = Board.Width - 1;
 				invalidateOnlyTop();
 			}
 

@@ -125,7 +125,7 @@ namespace halma {
 								int flipY=Board.normedFlip(y);
 								// normedFlip gives the distance from the nearer tip, so rows 0..3
 								// at either end are the home corners.
-								if (flipY<4) {
+								if (flipY<Board.HomeTop) {
 									if (bgHouse==null) {
 										bgHouse=resizeImage(bgHouseOrg,rect.Size);
 									}
