@@ -80,7 +80,7 @@ namespace tests {
 		}
 
 		[Fact]
-		public void L1_AttributedDialogWritesBackOnOkOnlyAndValidatorsRefuseBadInput() {
+		public void AttributedDialogWritesBackOnOkOnlyAndValidatorsRefuseBadInput() {
 			Person p = new Person();
 			Address a = new Address();
 			Form main = new Form();
@@ -123,7 +123,7 @@ namespace tests {
 		}
 
 		[Fact]
-		public void L2_UndoRedoHandlerUndoesAndRedoesActionsWithItsMenuAndToolbar() {
+		public void UndoRedoHandlerUndoesAndRedoesActionsWithItsMenuAndToolbar() {
 			Form main = new Form();
 			MainMenu menu = new MainMenu();
 			MenuItem edit = new MenuItem("Edit");
@@ -154,7 +154,7 @@ namespace tests {
 		}
 
 		[Fact]
-		public void L3_HistoryListMovesBackAndForwardWithItsCommands() {
+		public void HistoryListMovesBackAndForwardWithItsCommands() {
 			MenuItem m = new MenuItem();
 			HistoryList h = new HistoryList();
 			h.BackCmd = CmdItem.add(m, "Back");
@@ -183,7 +183,7 @@ namespace tests {
 		}
 
 		[Fact]
-		public void L4_SynovikSerializerReadsBackWhatItWrites() {
+		public void SynovikSerializerReadsBackWhatItWrites() {
 			Record r = new Record();
 			r.Number = -7;
 			r.Ratio = 2.5;
@@ -242,7 +242,7 @@ namespace tests {
 		}
 
 		[Fact]
-		public void L5_CacheDropsTheLeastRecentlyUsedEntry() {
+		public void CacheDropsTheLeastRecentlyUsedEntry() {
 			Cache c = new Cache();
 			c.MaxEntries = 2;
 			ArrayList moved = new ArrayList();
@@ -261,7 +261,7 @@ namespace tests {
 		}
 
 		[Fact]
-		public void L6_Utilities() {
+		public void Utilities() {
 			Assert.IsType<Item>(melsatix.Util.createObject("tests.Item, tests"));
 			Assert.Null(melsatix.Util.createObject("no.Such"));
 			Assert.Equal("1.0.0", melsatix.Util.getAssVersion(typeof(Cache).Assembly));
@@ -297,7 +297,7 @@ namespace tests {
 		}
 
 		[Fact]
-		public void L7_ByteArrayConverterReadsAndWritesInBothByteOrders() {
+		public void ByteArrayConverterReadsAndWritesInBothByteOrders() {
 			byte[] b = new byte[8];
 			ByteArrayConverter.setUShort(b, 1, 0x1234);
 			Assert.Equal(new byte[] { 0, 0x34, 0x12, 0 }, new[] { b[0], b[1], b[2], b[3] });
@@ -314,7 +314,7 @@ namespace tests {
 		}
 
 		[Fact]
-		public void L8_Drawing() {
+		public void Drawing() {
 			Bitmap ball = (Bitmap)GraphicsHelper.createBallImage(20, Color.Blue, Color.White);
 			Assert.Equal(Color.White.ToArgb(), ball.GetPixel(0, 0).ToArgb());
 			Assert.True(ball.GetPixel(10, 10).B > 200 && ball.GetPixel(10, 10).R < 50);
@@ -362,7 +362,7 @@ namespace tests {
 		}
 
 		[Fact]
-		public void L9_PrivateFontLoadsAFontFileAndFontExMakesAFont() {
+		public void PrivateFontLoadsAFontFileAndFontExMakesAFont() {
 			string[] found = Directory.GetFiles("/usr/share/fonts", "DejaVuSans.ttf", SearchOption.AllDirectories);
 			Directory.CreateDirectory(Harness.Home);
 			string file = Path.Combine(Harness.Home, "DejaVu Sans.ttf");
@@ -393,7 +393,7 @@ namespace tests {
 		}
 
 		[Fact]
-		public void L10_AsyncWorkFinishesThroughCheckOperations() {
+		public void AsyncWorkFinishesThroughCheckOperations() {
 			Work w = new Work();
 			w.call(new object[] { 21 }, new object[] { "ready" });
 			for (int i = 0; i < 200 && w.done == null; i++) {
@@ -405,7 +405,7 @@ namespace tests {
 		}
 
 		[Fact]
-		public void L11_PersistentWindowStateWatchersRestoreAndSaveThePlaceAndSize() {
+		public void PersistentWindowStateWatchersRestoreAndSaveThePlaceAndSize() {
 			solritec.ui.PersistentWindowState ws = null;
 			Form first = new Form();
 			new solritec.ui.PersistentWindowStateWatcher(ref ws, first);
@@ -448,7 +448,7 @@ namespace tests {
 		}
 
 		[Fact]
-		public void L12_DeviceAndDialogHelpers() {
+		public void DeviceAndDialogHelpers() {
 			Assert.Equal(Rectangle.Empty, CeUtil.getSipRect());
 			Assert.True(File.Exists(CeUtil.getModuleFileName(0)));
 			Assert.Equal(CeUtil.getModuleFileName(0), UIAppBase.AppFileName);
