@@ -64,24 +64,24 @@ namespace Localization
 
 
 		public delegate void CultureChangedEventHandler ( CultureInfo ci ) ;
-		private static CultureChangedEventHandler d ;
+		private static CultureChangedEventHandler cultureChangedHandlers ;
 
 		public static event CultureChangedEventHandler CultureChanged
 		{
 			add
 			{
-				d += value ;
+				cultureChangedHandlers += value ;
 			}
 			remove
 			{
-				d -= value ;
+				cultureChangedHandlers -= value ;
 			}
 		}
 
 		private static void OnCultureChanged ( CultureInfo ci )
 		{
-			if ( d != null )
-				d ( ci ) ;
+			if ( cultureChangedHandlers != null )
+				cultureChangedHandlers ( ci ) ;
 		}
 
 
